@@ -1,0 +1,7 @@
+using PlayerOOB.Xml;
+using PlayerOOB.Constants;
+using PlayerOOB.Model;
+
+namespace PlayerOOB.Data
+{
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using PlayerOOB.UI.Enums;
+using PlayerOOB.UI.Utils;
+using PlayerOOB.UI.Model.ModelInterface;
+using GalaSoft.MvvmLight.Extras;
+
+namespace PlayerOOB.UI.Model
+{
+    /// <summary>
+    /// Puts GenericGetter behind the IApaConfiguration interface.
+    /// </summary>
+    public class ApaConfiguration : GenericGetter, IApaConfiguration
+    {
+        public void SetMetadata(IDictionary<string, Object> metadata)
+        {
+            this.SetMetadata(metadata);
+        }
+    }
+}
