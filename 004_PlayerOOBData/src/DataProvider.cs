@@ -4,15 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 
-using PlayerOOB.Data.DataRequest;
-using PlayerOOB.Data.DataRequest.LoadDataResult;
 using PlayerOOB.Data.Types;
 using PlayerOOB.Helper;
 using PlayerOOB.Data.types;
-using PlayerOOB.Data.Types.MediaData;
 using PlayerOOB.Data.types.DynamicRequest;
-using PlayerOOB.Helper.PlayerErrors;
-using PlayerOOB.Data.types.DynamicResponse;
 
 namespace PlayerOOB.Data
 {

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Xml.Serialization;

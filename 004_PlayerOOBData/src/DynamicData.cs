@@ -10,11 +10,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using System.Windows;
-using PlayerOOB.Xml;
 using PlayerOOB.Data.types.DynamicRequest;
 using System.Diagnostics.Contracts;
-using PlayerOOB.Model;
-using PlayerOOB.Constants;
 using System.Linq;
 using PlayerOOB.Helper;
 

@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using System.Windows;
 using System.Windows.Browser;
 using System.Xml.Serialization;
-using PlayerOOB.Constants;
 using System.Diagnostics.Contracts;
 
 namespace PlayerOOB.Data

@@ -2,9 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Linq;
-using PlayerOOB.Xml;
-using PlayerOOB.Constants;
-using PlayerOOB.Model;
 
 namespace PlayerOOB.Data
 {

@@ -1,5 +1,3 @@
-using PlayerOOB.Constants;
-using PlayerOOB.Model;
 
 namespace PlayerOOB.Data
 {

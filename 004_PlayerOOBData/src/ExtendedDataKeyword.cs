@@ -1,6 +1,3 @@
-using PlayerOOB.Xml;
-using PlayerOOB.Constants;
-using PlayerOOB.Model;
 
 namespace PlayerOOB.Data
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using PlayerOOB.Xml;
-using PlayerOOB.Constants;
-using PlayerOOB.Model;
 using System.Xml.Serialization;
 using System.Windows.Browser;
-using PlayerOOB.Data.types.PlayerData;
 using System.Diagnostics.Contracts;
 
 namespace PlayerOOB.Data

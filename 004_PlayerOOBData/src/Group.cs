@@ -1,7 +1,4 @@
 using System.Xml.Linq;
-using PlayerOOB.Xml;
-using PlayerOOB.Constants;
-using PlayerOOB.Model;
 using System.Windows;
 using System.Diagnostics.Contracts;
 

@@ -1,8 +1,6 @@
 using System.Diagnostics.Contracts;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using PlayerOOB.Xml;
-using PlayerOOB.Constants;
 
 namespace PlayerOOB.Data
 {

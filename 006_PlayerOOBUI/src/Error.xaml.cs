@@ -2,7 +2,6 @@ using PlayerOOB.Data;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 namespace PlayerOOB.UI

@@ -1,11 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using PlayerOOB.UI.Service.ServiceInterface;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace PlayerOOB.UI
 {

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PlayerOOB.UI.Model;
 using PlayerOOB.UI.Model.ModelInterface;
 using PlayerOOB.UI.Service;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using PlayerOOB.UI.Enums;
 using PlayerOOB.UI.Utils;
 using PlayerOOB.UI.Model.ModelInterface;
-using GalaSoft.MvvmLight.Extras;
 
 namespace PlayerOOB.UI.Model
 {

@@ -7,14 +7,13 @@ using PlayerOOB.Data;
 using PlayerOOB.Helper;
 using PlayerOOB.UI.Model.ModelInterface;
 using PlayerOOB.UI.Model;
-using PlayerOOB.UI.Enums;
 using PlayerOOB.UI.Service.ServiceInterface;
 using GalaSoft.MvvmLight.Ioc;
 using System.Text;
 using PlayerOOB.UI.Utils;
 using PlayerOOB.UI.Entity;
 using PlayerOOB.UI.Resources;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 
 namespace PlayerOOB.UI.Service

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using PlayerOOB.UI.Entity;
 using PlayerOOB.Helper;

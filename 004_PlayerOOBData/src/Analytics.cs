@@ -1,0 +1,9 @@
+namespace PlayerOOB.Data
+{
+    /// <summary>
+    /// The analytics session that AnalyticsMonitor keeps.
+    /// </summary>
+    public class Analytics
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PlayerOOB.Data
+{
+    public enum DataCommonType
+    {
+        Group
+    }
+}

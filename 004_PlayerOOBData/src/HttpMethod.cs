@@ -1,0 +1,8 @@
+namespace PlayerOOB.Data
+{
+    public enum HttpMethod
+    {
+        Get,
+        Post
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for Silverlight 5's animation classes (System.Windows.Media.Animation).
+namespace System.Windows.Media.Animation
+{
+    public class Storyboard : DependencyObject
+    {
+    }
+}
