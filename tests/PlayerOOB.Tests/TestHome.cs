@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace PlayerOOB.Tests
+{
+    /// <summary>
+    /// Gives the test run its own home folder, so the log (Documents) and the isolated store stay
+    /// out of the user's.
+    /// </summary>
+    internal static class TestHome
+    {
+        public static readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "playeroob-tests-" + Guid.NewGuid().ToString("N"));
+
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Directory.CreateDirectory(Path);
+            Environment.SetEnvironmentVariable("HOME", Path);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+        }
+    }
+}
