@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Messaging;
 using System.Xml.Serialization;
 
 namespace PlayerOOB.Helper
@@ -22,6 +23,8 @@ namespace PlayerOOB.Helper
 
         #endregion Constants
 
+        private LocalMessageReceiver _receiver;
+
         #region Constructors.
 
         /// <summary>
@@ -38,6 +41,15 @@ namespace PlayerOOB.Helper
         {
             try
             {
+                _receiver = new LocalMessageReceiver(localMessageReceiverName, ReceiverNameScope.Global,
+                    MessageSettings.AllowAnyDomainMessaging ? LocalMessageReceiver.AnyDomain : null);
+                _receiver.MessageReceived += (sender, e) =>
+                {
+                    IMessage message = (IMessage)SerializeHelper.XmlDeserializeFromString(e.Message, getSerializedType(e.Message));
+                    if (MessageReceived != null)
+                        MessageReceived(this, new MessageReceivedArg(message));
+                };
+                _receiver.Listen();
             }
             catch (Exception ex)
             {
@@ -127,7 +139,18 @@ namespace PlayerOOB.Helper
         private void SendMessage(string localMessageReceiverName, string message)
         {
            LogHelper.SaveLog("MessageHelper:SendMessage: " + message);
-             
+           LocalMessageSender sender = new LocalMessageSender(localMessageReceiverName, LocalMessageSender.Global);
+           sender.SendCompleted += (o, e) =>
+           {
+               if (e.Error != null)
+               {
+                   if (MessageNotSended != null)
+                       MessageNotSended(this, new EventArgs());
+               }
+               else if (SendCompleted != null)
+                   SendCompleted(this, new EventArgs());
+           };
+           sender.SendAsync(message);
         }
 
         #region IMessageHelper Members
@@ -153,7 +176,8 @@ namespace PlayerOOB.Helper
 
         public void Dispose()
         {
-
+            if (_receiver != null)
+                _receiver.Dispose();
         }
 
         #endregion
