@@ -342,7 +342,9 @@ namespace PlayerOOB.Base
             {
                 LogHelper.SaveLog("web: StartDownload");
 
-                sendMessage(new MessageDownload(user_id, user_hash, group_id, content_id, preferred_dubsub_option, quality));
+                MessageContainer message = new MessageContainer();
+                message.Add(new MessageDownload(user_id, user_hash, group_id, content_id, preferred_dubsub_option, quality));
+                sendMessage(message);
             }
             else
             {
