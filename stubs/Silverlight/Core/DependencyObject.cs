@@ -1,11 +1,14 @@
 // Stand-in for Silverlight 5's dependency property system (System.Windows): values kept per object,
-// defaults and change callbacks from the property's metadata.
+// defaults and change callbacks from the property's metadata, and a layer of animated values (from the
+// storyboards of visual states) that hides the local value while it is set, as in Silverlight.
 using System.Collections.Generic;
 using System.Windows.Threading;
 
 namespace System.Windows
 {
     public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
+
+    public delegate void DependencyPropertyChangedEventHandler(object sender, DependencyPropertyChangedEventArgs e);
 
     public class PropertyMetadata
     {
@@ -75,6 +78,7 @@ namespace System.Windows
     public class DependencyObject
     {
         private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
+        private readonly Dictionary<DependencyProperty, object> animated = new Dictionary<DependencyProperty, object>();
 
         public DependencyObject()
         {
@@ -91,6 +95,7 @@ namespace System.Windows
         public object GetValue(DependencyProperty dp)
         {
             object value;
+            if (animated.TryGetValue(dp, out value)) return value;
             return values.TryGetValue(dp, out value) ? value : dp.DefaultValue;
         }
 
@@ -102,19 +107,40 @@ namespace System.Windows
 
         public void SetValue(DependencyProperty dp, object value)
         {
-            object oldValue = GetValue(dp);
-            values[dp] = value;
-            if (!Equals(oldValue, value) && dp.Metadata.PropertyChangedCallback != null)
-                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, value));
+            Change(dp, () => values[dp] = value);
         }
 
         public void ClearValue(DependencyProperty dp)
         {
+            Change(dp, () => values.Remove(dp));
+        }
+
+        internal void SetAnimatedValue(DependencyProperty dp, object value)
+        {
+            Change(dp, () => animated[dp] = value);
+        }
+
+        internal void ClearAnimatedValue(DependencyProperty dp)
+        {
+            Change(dp, () => animated.Remove(dp));
+        }
+
+        private void Change(DependencyProperty dp, Action change)
+        {
             object oldValue = GetValue(dp);
-            values.Remove(dp);
+            change();
             object newValue = GetValue(dp);
-            if (!Equals(oldValue, newValue) && dp.Metadata.PropertyChangedCallback != null)
-                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
+            if (!Equals(oldValue, newValue))
+            {
+                if (dp.Metadata.PropertyChangedCallback != null)
+                    dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
+                OnValueChanged(dp, oldValue, newValue);
+            }
+        }
+
+        /// <summary>Lets the stand-in's own classes react to their properties (events, template changes).</summary>
+        internal virtual void OnValueChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Silverlight 5's UI thread (System.Windows.Threading): one thread with a work queue and a
 // SynchronizationContext, so WebClient completions, timer ticks and BeginInvoke run on it as in Silverlight.
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace System.Windows.Threading
@@ -80,8 +81,15 @@ namespace System.Windows.Threading
                 }
                 catch (Exception ex)
                 {
-                    if (UnhandledException == null) Console.Error.WriteLine(ex);
-                    else UnhandledException(ex is System.Reflection.TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex);
+                    try
+                    {
+                        if (UnhandledException == null) Console.Error.WriteLine(ex);
+                        else UnhandledException(ex is System.Reflection.TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex);
+                    }
+                    catch (Exception inner)
+                    {
+                        Console.Error.WriteLine(inner);
+                    }
                 }
             }
         }
@@ -89,6 +97,55 @@ namespace System.Windows.Threading
 
     public class DispatcherOperation
     {
+    }
+
+    /// <summary>Ticks on the dispatcher's thread every Interval while started (Start restarts the interval).</summary>
+    public class DispatcherTimer
+    {
+        private static readonly HashSet<DispatcherTimer> running = new HashSet<DispatcherTimer>();
+
+        private readonly Dispatcher dispatcher = Dispatcher.CurrentOrMain;
+        private Timer timer;
+        private int generation;
+        private TimeSpan interval;
+
+        public TimeSpan Interval
+        {
+            get { return interval; }
+            set
+            {
+                interval = value;
+                if (IsEnabled) Start();
+            }
+        }
+
+        public bool IsEnabled { get; private set; }
+
+        public event EventHandler Tick;
+
+        public void Start()
+        {
+            Stop();
+            IsEnabled = true;
+            lock (running) running.Add(this);
+            int started = generation;
+            TimeSpan period = interval > TimeSpan.FromMilliseconds(16) ? interval : TimeSpan.FromMilliseconds(16);
+            timer = new Timer(_ => dispatcher.BeginInvoke(() => Fire(started)), null, period, period);
+        }
+
+        public void Stop()
+        {
+            IsEnabled = false;
+            generation++;
+            timer?.Dispose();
+            timer = null;
+            lock (running) running.Remove(this);
+        }
+
+        private void Fire(int started)
+        {
+            if (IsEnabled && started == generation) Tick?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class DispatcherSynchronizationContext : SynchronizationContext
