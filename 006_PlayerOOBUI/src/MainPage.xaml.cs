@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using System.Windows.Threading;
 using PlayerOOB.Data;
 using PlayerOOB.UI.Entity;
@@ -816,7 +817,7 @@ namespace PlayerOOB.UI
 
             try
             {
-                string oobPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Microsoft\Silverlight\OutOfBrowser\";
+                string oobPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + @"\Microsoft\Silverlight\OutOfBrowser\";
 
                 if (Directory.Exists(oobPath))
                 {
@@ -959,7 +960,7 @@ namespace PlayerOOB.UI
             {
                 _users.CurrentUserID = data.user_id;
                 _users.Videos.Clear();
-                User hks_user = _users.GetUser(data.user_id);
+                Entity.User hks_user = _users.GetUser(data.user_id);
                 if (hks_user != null)
                 {
                     hks_user.Data_Provider = Config.CurrentConfig.DataProvider;
@@ -982,7 +983,7 @@ namespace PlayerOOB.UI
                 {
                     if (_users.CurrentUser == null)
                     {
-                        User user = new User(data.user_id, data.session_userhash);
+                        Entity.User user = new Entity.User(data.user_id, data.session_userhash);
                         _users.AddUser(user);
                     }
 

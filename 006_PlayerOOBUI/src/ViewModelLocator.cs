@@ -18,9 +18,6 @@ namespace PlayerOOB.UI
 
         static ViewModelLocator()
         {
-            // The provider must be set before registration so ServiceLocator and SimpleIoc.Default
-            // resolve the same container.
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
             RegistroServicios(SimpleIoc.Default);
             RegistroViewModel(SimpleIoc.Default);
             ViewModelLocator.Ioc = SimpleIoc.Default;

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
+using System.Windows.Media;
 using PlayerOOB.UI.Entity;
 using PlayerOOB.Helper;
 using Microsoft.MediaPlatform.EnhancedMovies.Cache;

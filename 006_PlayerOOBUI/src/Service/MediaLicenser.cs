@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Browser;
 using System.Windows.Media.Animation;
+using System.Windows.Media;
 using PlayerOOB.Helper;
 using PlayerOOB.Data;
 using PlayerOOB.UI.Entity;

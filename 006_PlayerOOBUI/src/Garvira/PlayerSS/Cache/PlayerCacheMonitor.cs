@@ -1,5 +1,6 @@
 using Microsoft.Web.Media.SmoothStreaming;
 using System;
+using System.Windows.Media;
 
 namespace Garvira.PlayerSS.Cache
 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Media;
 
 namespace Garvira.PlayerSS.Cache
 {

@@ -1,0 +1,6 @@
+namespace PlayerOOB.UI.Model
+{
+    public interface IBusinessLayer
+    {
+    }
+}
