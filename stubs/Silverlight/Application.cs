@@ -87,6 +87,8 @@ namespace System.Windows
             if (exited) return;
             exited = true;
             Exit?.Invoke(this, EventArgs.Empty);
+            // The application's end frees the names its receivers listen on.
+            Messaging.LocalMessageReceiver.ReleaseAll();
         }
 
         private void RaiseUnhandledException(Exception exception)

@@ -40,10 +40,49 @@ namespace SlLauncher
             return 0;
         }
 
-        /// <summary>Runs the application (no install switch given).</summary>
+        /// <summary>
+        /// Runs the application (no install switch given): out of browser, or with /browser and
+        /// /initParams:"k=v,k=v" in the browser. Then reads commands from standard input:
+        /// click PATH | type PATH TEXT | key PATH KEY | focus PATH | select PATH INDEX | tree [PATH] |
+        /// call MEMBER [ARG]... (the page's call of the registered "player" object) | wait SECONDS | quit.
+        /// </summary>
         private static int Run(string[] args)
         {
-            return Fail("running an application is not available yet");
+            bool inBrowser = Flag(args, "browser");
+            var initParams = (Value(args, "initParams") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
+                .Select(p => p.Split('=', 2)).ToDictionary(p => p[0].Trim(), p => p.Length > 1 ? p[1].Trim() : "");
+            Host host = Host.Start(inBrowser, initParams);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                try
+                {
+                    switch (words[0])
+                    {
+                        case "click": host.Click(words[1]); break;
+                        case "type": host.Type(words[1], words.Length > 2 ? words[2] : ""); break;
+                        case "key": host.Key(words[1], Enum.Parse<System.Windows.Input.Key>(words[2])); break;
+                        case "focus": host.Focus(words[1]); break;
+                        case "select": host.Select(words[1], int.Parse(words[2])); break;
+                        case "tree": Console.Write(host.Tree(words.Length > 1 ? words[1] : null)); break;
+                        case "call":
+                            object[] callArgs = words.Length > 2 ? words[2].Split('|').Select(a => (object)a.Trim()).ToArray() : new object[0];
+                            Console.WriteLine("= " + host.Call("player", words[1], callArgs));
+                            break;
+                        case "wait": System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture))); break;
+                        case "quit": host.Quit(); return 0;
+                        default: Console.WriteLine("sllauncher: unknown command " + words[0]); break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("sllauncher: " + (ex.InnerException ?? ex).Message);
+                }
+            }
+            host.Quit();
+            return 0;
         }
 
         private static int Fail(string message)

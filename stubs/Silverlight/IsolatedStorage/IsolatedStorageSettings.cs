@@ -11,6 +11,7 @@ namespace System.IO.IsolatedStorage
     {
         private const string FileName = "__ApplicationSettings";
         private static IsolatedStorageSettings applicationSettings;
+        private static System.Windows.Application owner;
         private readonly Dictionary<string, object> values;
 
         private IsolatedStorageSettings(Dictionary<string, object> values)
@@ -22,7 +23,12 @@ namespace System.IO.IsolatedStorage
         {
             get
             {
-                if (applicationSettings == null) applicationSettings = new IsolatedStorageSettings(Load());
+                // Each run of an application reads the settings anew.
+                if (applicationSettings == null || owner != System.Windows.Application.Current)
+                {
+                    applicationSettings = new IsolatedStorageSettings(Load());
+                    owner = System.Windows.Application.Current;
+                }
                 return applicationSettings;
             }
         }

@@ -184,6 +184,13 @@ namespace System.Windows.Messaging
             }
         }
 
+        internal static void ReleaseAll()
+        {
+            LocalMessageReceiver[] all;
+            lock (listening) all = listening.ToArray();
+            foreach (LocalMessageReceiver receiver in all) receiver.Dispose();
+        }
+
         public void Dispose()
         {
             if (socket == null) return;
