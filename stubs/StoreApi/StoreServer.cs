@@ -488,7 +488,8 @@ namespace PlayerOOB.StoreApi
             {
                 _purchases.TryGetValue((Q(request, "user_id"), item.GroupId), out purchase);
             }
-            return purchase == null ? Root(request, "403", Errors("media_not_purchase", "El contenido no ha sido comprado.")) : null;
+            // The message starts with the code: the client tells this refusal by its text (PlayerRoutedEventArgs.IsMediaNotPurchaseError).
+            return purchase == null ? Root(request, "403", Errors("media_not_purchase", "media_not_purchase: El contenido no ha sido comprado.")) : null;
         }
 
         private XElement Manifest(CatalogueItem item)

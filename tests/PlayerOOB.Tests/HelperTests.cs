@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PlayerOOB.Tests
 {
-    [Collection("Log")]
+    [Collection("Store")]
     public class LogTests
     {
         private static string LogFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "CentroDeDescarga.log");
@@ -44,6 +44,7 @@ namespace PlayerOOB.Tests
         }
     }
 
+    [Collection("Store")]
     public class GuidHelperTests
     {
         [Fact]
