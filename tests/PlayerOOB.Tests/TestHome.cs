@@ -15,7 +15,8 @@ namespace PlayerOOB.Tests
         [ModuleInitializer]
         internal static void Init()
         {
-            Directory.CreateDirectory(Path);
+            // Documents is where the log and the downloads go, as in a user's profile.
+            Directory.CreateDirectory(System.IO.Path.Combine(Path, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Path);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
         }
