@@ -16,6 +16,7 @@ namespace PlayerOOB.Base
 
         private UIElement element;
         private string version;
+        private PlayerOOB.UI.ParametersUI parameters;
 
         /// <summary>
         /// The version comes from App and is handed on to MainPage.VersionApp before the page is
@@ -41,7 +42,7 @@ namespace PlayerOOB.Base
         private void initFromSameProject()
         {
             LogHelper.SaveLog("BaseMEF:initFromSameProject");
-            PlayerOOB.UI.ParametersUI parameters = new PlayerOOB.UI.ParametersUI();
+            parameters = new PlayerOOB.UI.ParametersUI();
 
             //To allow only one instance
             try
@@ -98,12 +99,14 @@ namespace PlayerOOB.Base
         }
 
         /// <summary>
-        /// Does nothing until initFromSameProject has created the page.
+        /// Does nothing until initFromSameProject has created the page. The flag is also kept on
+        /// the page's parameters, which it shows again, translated, once the APA document arrives.
         /// </summary>
         public void notifyNewVersion()
         {
             if (element != null)
             {
+                this.parameters.UpdateAvailable = true;
                 PlayerOOB.UI.ParametersUI parameters = new PlayerOOB.UI.ParametersUI(false, true);
 
 

@@ -30,6 +30,7 @@ namespace PlayerOOB.UI
         private DataProvider _dataProviderService;
         private bool _isMyVideosOpen;
         private DispatcherTimer _timer;
+        private IMessageHelper _messenger;
         
         private bool _showMessageResultSync;
         private ParametersUI _parametersUI;
@@ -1358,6 +1359,21 @@ namespace PlayerOOB.UI
         void MainPage_Loaded(object sender, RoutedEventArgs e)
         {
             LogHelper.SaveLog("MainPage:MainPage_Loaded");
+
+            // Requests from the store's page: the widget's handshake carries its downloads.
+            _messenger = MessageHelperFactory.CreateMessageHelper();
+            _messenger.MessageReceived += _messenger_MessageReceived;
+            _messenger.RegisterReceiver(MessageHelper.RECEIVER_UI_NAME);
+        }
+
+        void _messenger_MessageReceived(object sender, MessageReceivedArg e)
+        {
+            if (e.Message is MessageHandWeb)
+            {
+                _messenger.SendMessage(MessageHelper.RECEIVER_BASE_WEB_NAME, new MessageHandOOB());
+                foreach (MessageDownload d in ((MessageHandWeb)e.Message).MessageContainer.Download)
+                    downloadVideo(new MediaDownload(d.User_Id, d.User_Hash, d.Group_Id, d.Content_Id, d.Preferred_dubsub_option, d.Quality));
+            }
         }
 
         /// <summary>

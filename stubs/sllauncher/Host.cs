@@ -26,14 +26,18 @@ namespace SlLauncher
 
         public Application App { get; }
 
-        /// <summary>Starts the application out of browser, or in the browser with these init params.</summary>
-        public static Host Start(bool inBrowser, IDictionary<string, string> initParams)
+        /// <summary>
+        /// Starts the application out of browser, or in the browser with these init params;
+        /// updateAvailable is what the application's update check will report.
+        /// </summary>
+        public static Host Start(bool inBrowser, IDictionary<string, string> initParams, bool updateAvailable = false)
         {
             return new Host(Dispatcher.Main.Invoke(() =>
             {
                 HtmlPage.IsEnabled = inBrowser;
                 var app = new PlayerOOB.Base.App();
                 app.IsRunningOutOfBrowser = !inBrowser;
+                app.UpdateAvailable = updateAvailable;
                 app.Host.Source = new Uri(PlayerOOB.Config.CurrentConfig.OriginUriXap);
                 foreach (var p in initParams ?? new Dictionary<string, string>()) app.Host.InitParams[p.Key] = p.Value;
                 Dispatcher.Main.BeginInvoke(app.RaiseStartup);

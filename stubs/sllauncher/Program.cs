@@ -42,16 +42,17 @@ namespace SlLauncher
 
         /// <summary>
         /// Runs the application (no install switch given): out of browser, or with /browser and
-        /// /initParams:"k=v,k=v" in the browser. Then reads commands from standard input:
+        /// /initParams:"k=v,k=v" in the browser; /updateAvailable makes its update check find a new
+        /// version. Then reads commands from standard input:
         /// click PATH | type PATH TEXT | key PATH KEY | focus PATH | select PATH INDEX | tree [PATH] |
-        /// call MEMBER [ARG]... (the page's call of the registered "player" object) | wait SECONDS | quit.
+        /// call MEMBER [ARG | ARG]... (the page's call of the "player" object; null passes null) | wait SECONDS | quit.
         /// </summary>
         private static int Run(string[] args)
         {
             bool inBrowser = Flag(args, "browser");
             var initParams = (Value(args, "initParams") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
                 .Select(p => p.Split('=', 2)).ToDictionary(p => p[0].Trim(), p => p.Length > 1 ? p[1].Trim() : "");
-            Host host = Host.Start(inBrowser, initParams);
+            Host host = Host.Start(inBrowser, initParams, Flag(args, "updateAvailable"));
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -68,7 +69,7 @@ namespace SlLauncher
                         case "select": host.Select(words[1], int.Parse(words[2])); break;
                         case "tree": Console.Write(host.Tree(words.Length > 1 ? words[1] : null)); break;
                         case "call":
-                            object[] callArgs = words.Length > 2 ? words[2].Split('|').Select(a => (object)a.Trim()).ToArray() : new object[0];
+                            object[] callArgs = words.Length > 2 ? words[2].Split('|').Select(a => a.Trim() == "null" ? null : (object)a.Trim()).ToArray() : new object[0];
                             Console.WriteLine("= " + host.Call("player", words[1], callArgs));
                             break;
                         case "wait": System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture))); break;

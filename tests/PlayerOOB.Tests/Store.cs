@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using System.Net;
+using System.Reflection;
 using PlayerOOB.StoreApi;
 using SlLauncher;
 using Xunit;
@@ -33,15 +34,22 @@ namespace PlayerOOB.Tests
 
     internal static class Desktop
     {
-        /// <summary>Starts the application as sllauncher does; keepStore keeps what an earlier run saved.</summary>
-        public static Host Start(bool keepStore = false, bool inBrowser = false, IDictionary<string, string> initParams = null)
+        /// <summary>
+        /// Starts the application as sllauncher does, as a new process would (no users or list-item
+        /// listeners kept from an earlier run); keepStore keeps what an earlier run saved and downloaded.
+        /// </summary>
+        public static Host Start(bool keepStore = false, bool inBrowser = false, IDictionary<string, string> initParams = null, bool updateAvailable = false)
         {
             if (!keepStore)
             {
                 using (var store = IsolatedStorageFile.GetUserStoreForApplication())
                     store.Remove();
+                string downloads = System.IO.Path.Combine(TestHome.Path, "Documents", "CentroDeDescarga");
+                if (System.IO.Directory.Exists(downloads)) System.IO.Directory.Delete(downloads, true);
             }
-            return Host.Start(inBrowser, initParams);
+            typeof(PlayerOOB.UI.Service.DataService).GetField("_users", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(PlayerOOB.UI.Service.VideoItemEventsService).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            return Host.Start(inBrowser, initParams, updateAvailable);
         }
 
         /// <summary>Waits until the condition, read on the UI thread, holds.</summary>

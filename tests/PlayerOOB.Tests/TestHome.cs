@@ -19,6 +19,9 @@ namespace PlayerOOB.Tests
             Directory.CreateDirectory(System.IO.Path.Combine(Path, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Path);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+            // The local messaging's sockets live in the temp folder: a short one of its own keeps
+            // the run's applications apart from any other run's.
+            Environment.SetEnvironmentVariable("TMPDIR", Directory.CreateTempSubdirectory("pt").FullName);
         }
     }
 }
