@@ -2028,8 +2028,8 @@ namespace PlayerOOB.UI
         }
 
         /// <summary>
-        /// Marks the video complete and saves it, sends the download tracking entry if the media
-        /// data has one, then removes the video from the server queue. Any exception ends this
+        /// Marks the video complete and saves it, sends the download tracking entry if the video
+        /// kept one, then removes the video from the server queue. Any exception ends this
         /// handler silently.
         /// </summary>
         void _downloader_DownloadComplete(object sender, PIFFDownloadProgressEventArgs e)
@@ -2043,9 +2043,9 @@ namespace PlayerOOB.UI
                     localVideo.SetCompleteDownload();
                     DataService.SaveUsers(_users);
 
-                    if (localVideo.PlayerMedia.Response.TrackingList.ContainsKey(Data.Track.Download))
+                    if (localVideo.TrackingUrl != null)
                     {
-                        _dataProviderService.track(localVideo.PlayerMedia.Response.TrackingList[Data.Track.Download]);
+                        _dataProviderService.track(localVideo.TrackingUrl);
                     }
 
                     _dataProviderService.PlayerEST_RemoveQueue(dicAPI[APIServicesType.PlayerEST_RemoveQueue],

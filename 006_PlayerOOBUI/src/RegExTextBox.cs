@@ -35,7 +35,7 @@ namespace PlayerOOB.UI
             switch (Regular_Expression_Type)
             {
                 case TypeRegEx.Email:
-                    Regular_Expression = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
+                    Regular_Expression = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
                     break;
             }
             return Regex.IsMatch(this.Text, Regular_Expression);

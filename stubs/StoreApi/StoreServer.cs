@@ -121,6 +121,27 @@ namespace PlayerOOB.StoreApi
         }
 
         /// <summary>
+        /// Queues one more download, as the store's page does when the user asks for one.
+        /// </summary>
+        public void Enqueue(QueueEntry entry)
+        {
+            lock (_lock)
+            {
+                _queue.Add(entry);
+            }
+        }
+
+        /// <summary>
+        /// A slow network: each media fragment is answered this much later.
+        /// </summary>
+        public TimeSpan MediaDelay { get; set; }
+
+        /// <summary>
+        /// While true, the media host answers manifests and fragments with 503 (service unavailable).
+        /// </summary>
+        public bool MediaFails { get; set; }
+
+        /// <summary>
         /// Puts the download queue back as the data file has it.
         /// </summary>
         public void ResetQueue()
@@ -230,6 +251,11 @@ namespace PlayerOOB.StoreApi
                 }
 
                 Match match = MediaPath.Match(path);
+                if (match.Success && MediaFails)
+                {
+                    context.Response.StatusCode = 503;
+                    return Task.CompletedTask;
+                }
                 CatalogueItem item = match.Success ? FindItem(null, match.Groups[1].Value) : null;
                 if (item != null && !match.Groups[2].Success)
                 {
@@ -240,7 +266,7 @@ namespace PlayerOOB.StoreApi
                 {
                     // Fragments are placeholder bytes.
                     context.Response.ContentType = "application/octet-stream";
-                    return context.Response.Body.WriteAsync(Encoding.ASCII.GetBytes("placeholder fragment " + path)).AsTask();
+                    return Task.Delay(MediaDelay).ContinueWith(t => context.Response.Body.WriteAsync(Encoding.ASCII.GetBytes("placeholder fragment " + path)).AsTask()).Unwrap();
                 }
             }
 

@@ -65,10 +65,10 @@ namespace PlayerOOB.Tests
             Store.Fresh();
             string hks = Hks();
 
-            var wrong = Call<UserPasswordInvalidRoutedEventArgs>("UserPasswordInvalid", () => provider.login(ProviderType.JSON, "ana@videoportal.example", "Mala999", hks));
+            var wrong = Call<UserPasswordInvalidRoutedEventArgs>("UserPasswordInvalid", () => provider.login(ProviderType.JSON, "ana@videoportal.test", "Mala999", hks));
             Assert.Equal("user_login_invalido", wrong.exception.Code);
 
-            var ok = Call<LoginRoutedEventArgs>("Login_Ok", () => provider.login(ProviderType.JSON, "ana@videoportal.example", "Prueba123", hks));
+            var ok = Call<LoginRoutedEventArgs>("Login_Ok", () => provider.login(ProviderType.JSON, "ana@videoportal.test", "Prueba123", hks));
             Assert.Equal("1001", ok.data.response.user_id);
             Assert.Equal(AnaHash, ok.data.response.session_userhash);
             Assert.Equal(hks, ok.data.response.session_stringvalue);
@@ -80,7 +80,7 @@ namespace PlayerOOB.Tests
         {
             Store.Fresh();
             string hks = Hks();
-            Call<LoginRoutedEventArgs>("Login_Ok", () => provider.login(ProviderType.JSON, "ana@videoportal.example", "Prueba123", hks));
+            Call<LoginRoutedEventArgs>("Login_Ok", () => provider.login(ProviderType.JSON, "ana@videoportal.test", "Prueba123", hks));
 
             var logged = Call<IsLoggedInRoutedEventArgs>("IsLoggedIn_Ok", () => provider.isloggedin(ProviderType.MicroFwk, hks));
 

@@ -40,10 +40,24 @@ namespace PlayerOOB.Tests
         /// </summary>
         public static Host Start(bool keepStore = false, bool inBrowser = false, IDictionary<string, string> initParams = null, bool updateAvailable = false)
         {
+            // An earlier app's last answers and background saves settle first.
+            System.Windows.Threading.Dispatcher.Main.Invoke(() => { });
+            System.Threading.Thread.Sleep(300);
             if (!keepStore)
             {
-                using (var store = IsolatedStorageFile.GetUserStoreForApplication())
-                    store.Remove();
+                for (int i = 0; ; i++)
+                {
+                    try
+                    {
+                        using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                            store.Remove();
+                        break;
+                    }
+                    catch (IsolatedStorageException) when (i < 10)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                    }
+                }
                 string downloads = System.IO.Path.Combine(TestHome.Path, "Documents", "CentroDeDescarga");
                 if (System.IO.Directory.Exists(downloads)) System.IO.Directory.Delete(downloads, true);
             }

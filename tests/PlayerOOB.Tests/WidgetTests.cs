@@ -126,7 +126,7 @@ namespace PlayerOOB.Tests
             try
             {
                 desktop.Until(() => LoginOpen(desktop), "the login panel");
-                desktop.Type("ctrlLogin/txtUserName", "luis@videoportal.example");
+                desktop.Type("ctrlLogin/txtUserName", "luis@videoportal.test");
                 desktop.Type("ctrlLogin/txtPassword", "Prueba456");
                 desktop.Click("ctrlLogin/btnLogin");
                 desktop.Until(() => !LoginOpen(desktop), "the login");

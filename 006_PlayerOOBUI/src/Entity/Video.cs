@@ -69,6 +69,13 @@ namespace PlayerOOB.UI.Entity
         public string Server_url { get; set; }
         public string Challenge { get; set; }
         public string Download_id { get; set; }
+
+        /// <summary>
+        /// The store's download tracking address (PlayerMedia is not saved, and a download resumed
+        /// after a restart is tracked too).
+        /// </summary>
+        public string TrackingUrl { get; set; }
+
         public string AdquisitionDate { get; set; }
 
         /// <summary>
@@ -163,6 +170,8 @@ namespace PlayerOOB.UI.Entity
             PlayUrl = response.play_url;
             RenewUrl = response.renew_url;
             Purchase_type = response.purchase_type;
+            string tracking;
+            if (response.TrackingList != null && response.TrackingList.TryGetValue(Track.Download, out tracking)) TrackingUrl = tracking;
             IsSerie = response.IsSerie;
             if (response.group != null)
             {
