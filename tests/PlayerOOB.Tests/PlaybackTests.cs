@@ -45,11 +45,15 @@ namespace PlayerOOB.Tests
         [Fact]
         public void NotBoughtShowsTheEndedRentAndRenewAsksTheStoreAgain()
         {
-            Store.Fresh().MarkPurchase("1001", "5001");
+            var bought = Store.Fresh();
+            bought.MarkPurchase("1001", "5001");
             var host = Desktop.Start();
             try
             {
                 host.LogInWithAReadyVideo();
+                // The download's last requests (tracking, then remove_queue) end before that store goes.
+                host.Until(() => bought.TrackingHits.Count > 0, "the tracking hit");
+                System.Threading.Thread.Sleep(500);
                 Store.Fresh();
                 Assert.Equal("Renta terminada", host.PlayRefused("buttonPlay"));
                 host.Click("ctrlMessage/btnOK");
