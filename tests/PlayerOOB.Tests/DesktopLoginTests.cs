@@ -150,6 +150,10 @@ namespace PlayerOOB.Tests
             return shown;
         });
 
+        /// <summary>The main page's login panel state is open.</summary>
+        public static bool LoginOpen(this Host host) =>
+            PlayerOOB.Helper.VisualStateHelper.IsCurrent(host.Find("userControl/LayoutRoot"), "LoginOpenState");
+
         public static string UserName(this Host host) => host.OnUI(() => ((Button)host.Find("ctrlHeader/btnUserOptions")).Content as string);
 
         /// <summary>Ana logs in from the login panel, keeping the session when keep.</summary>

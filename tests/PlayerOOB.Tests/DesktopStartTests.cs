@@ -15,8 +15,8 @@ namespace PlayerOOB.Tests
             var host = Desktop.Start();
             try
             {
-                host.Until(() => VisualStateHelper("LoginOpenState"), "the login panel");
-                Assert.Equal("Centro de descargas", host.OnUI(() => ((TextBlock)host.Find("ctrlLogin/txtLoginTitle")).Text));
+                host.Until(() => host.LoginOpen(), "the login panel");
+                Assert.Equal("Centro de descargas", host.Text("ctrlLogin/txtLoginTitle"));
                 Assert.Equal("v3.2.4.0", host.Text("ctrlLogin/lblVersion"));
                 Assert.Equal(Visibility.Collapsed, host.OnUI(() => host.Find("ctrlMessage").Visibility));
             }
@@ -24,8 +24,6 @@ namespace PlayerOOB.Tests
             {
                 host.Quit();
             }
-
-            bool VisualStateHelper(string state) => PlayerOOB.Helper.VisualStateHelper.IsCurrent(host.Find("userControl/LayoutRoot"), state);
         }
 
         [Fact]

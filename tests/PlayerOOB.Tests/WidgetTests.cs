@@ -106,7 +106,7 @@ namespace PlayerOOB.Tests
             var desktop = Desktop.Start();
             try
             {
-                desktop.Until(() => LoginOpen(desktop), "the desktop app");
+                desktop.Until(() => desktop.LoginOpen(), "the desktop app");
                 using (var widget = new WidgetProcess("mode=downloader," + Luis))
                 {
                     widget.UntilOpend();
@@ -125,11 +125,11 @@ namespace PlayerOOB.Tests
             var desktop = Desktop.Start();
             try
             {
-                desktop.Until(() => LoginOpen(desktop), "the login panel");
+                desktop.Until(() => desktop.LoginOpen(), "the login panel");
                 desktop.Type("ctrlLogin/txtUserName", "luis@videoportal.test");
                 desktop.Type("ctrlLogin/txtPassword", "Prueba456");
                 desktop.Click("ctrlLogin/btnLogin");
-                desktop.Until(() => !LoginOpen(desktop), "the login");
+                desktop.Until(() => !desktop.LoginOpen(), "the login");
                 using (var widget = new WidgetProcess("mode=downloaderwithoutinstall," + Luis))
                 {
                     widget.Send("call Download {\"download\":[{\"group_id\":\"5003\",\"content_id\":\"7003\",\"preferred_dubsub_option\":\"ES\",\"quality\":\"SD\"}]}");
@@ -149,9 +149,6 @@ namespace PlayerOOB.Tests
             Desktop.Start(inBrowser: true, initParams: initParams.Split(',').Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]));
 
         private static bool State(Host host, string state) => PlayerOOB.Helper.VisualStateHelper.IsCurrent(host.Find("LayoutRoot"), state);
-
-        private static bool LoginOpen(Host desktop) =>
-            PlayerOOB.Helper.VisualStateHelper.IsCurrent(desktop.Find("userControl/LayoutRoot"), "LoginOpenState");
 
         private static string Videos(Host desktop) => string.Join(", ", ((ItemsControl)desktop.Find("cmbVideos")).Items
             .Cast<Video>().Select(v => v.Group_id + " " + v.VideoStatus).OrderBy(v => v));
