@@ -32,6 +32,8 @@ namespace SlLauncher
         /// </summary>
         public static Host Start(bool inBrowser, IDictionary<string, string> initParams, bool updateAvailable = false)
         {
+            // A Windows user profile always has its Documents folder, where the log and the downloads go.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
             return new Host(Dispatcher.Main.Invoke(() =>
             {
                 HtmlPage.IsEnabled = inBrowser;
