@@ -136,8 +136,15 @@ namespace PlayerOOB.Base
         {
             try
             {
-                // If est_click throws, StartDownload is skipped because both calls share this try.
-                HtmlPage.Window.Invoke(_jsInvokeEST_Click);
+                // If the page defines no est_click function, Invoke throws; the download starts
+                // all the same.
+                try
+                {
+                    HtmlPage.Window.Invoke(_jsInvokeEST_Click);
+                }
+                catch (Exception)
+                {
+                }
                 this.StartDownload();
             }
             catch (Exception)
