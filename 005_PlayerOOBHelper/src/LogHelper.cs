@@ -132,10 +132,12 @@ namespace PlayerOOB.Helper
 
                     SaveLog("Response.CanTimeout: " + resp.Response.CanTimeout.ToString());
 
-                    // Hashing reads the stream to its end, so its position moves. The hash bytes
-                    // are decoded as UTF-8 text, not as hex.
+                    // Hashing reads the stream to its end, so its position is put back after. The
+                    // hash bytes are decoded as UTF-8 text, not as hex.
+                    long position = resp.Response.Position;
                     SHA1Managed sha1 = new SHA1Managed();
                     byte[] hash = sha1.ComputeHash(resp.Response);
+                    resp.Response.Position = position;
                     string enc = Encoding.UTF8.GetString(hash, 0, hash.Length);
                     SaveLog("Response.hash: " + enc);
                 }

@@ -41,6 +41,11 @@ namespace PlayerOOB.Tests
             LogHelper.LogLines = "";
             LogHelper.SaveLog("one", new InvalidOperationException("boom"));
             Assert.StartsWith("one boom", LogHelper.LogLines);
+
+            // A logged cache response is still whole for its reader.
+            var response = new Microsoft.Web.Media.SmoothStreaming.CacheResponse { Response = new MemoryStream(System.Text.Encoding.ASCII.GetBytes("fragment")) };
+            LogHelper.SaveLog("cache", response);
+            Assert.Equal("fragment", new StreamReader(response.Response).ReadToEnd());
         }
     }
 
