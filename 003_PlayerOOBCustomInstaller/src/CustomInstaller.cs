@@ -38,6 +38,8 @@ namespace PlayerOOB.CustomInstaller
 
         public override void Uninstall(IDictionary savedState)
         {
+            // Uninstall runs in an installer of its own, where OnAfterInstall never made the log.
+            log = log ?? new EventLog { Source = "MyApp" };
             Uninstall();
             base.Uninstall(savedState);
         }
