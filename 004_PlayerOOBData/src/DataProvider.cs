@@ -342,8 +342,10 @@ namespace PlayerOOB.Data
             DataCallService dcs = dic[providerType][APIServicesType.Login];
             RequestParameterCollection requestParameters = new RequestParameterCollection();
             requestParameters.Add("HKS", hks);
-            requestParameters.Add("username", username);
-            requestParameters.Add("password", password);
+            // The credentials go in the form body of a POST, never in the address.
+            RequestParameterCollection credentials = new RequestParameterCollection();
+            credentials.Add("username", username);
+            credentials.Add("password", password);
             string parameters = string.Format(dcs.Parameters,API_VERSION, cValue_XML);
             Uri uri = createURILogin(dcs.Url, dcs.Name, parameters, requestParameters);
 
@@ -351,7 +353,7 @@ namespace PlayerOOB.Data
                     new DynamicDataRequest(uri,
                         new RoutedEventHandler(dynamicData_Login_Ok),
                         new RoutedEventHandler(dynamicData_Login_Error),
-                        new RoutedEventHandler(dynamicData_NoConection),"",providerType)
+                        new RoutedEventHandler(dynamicData_NoConection),"",providerType, Serialize(credentials), HttpMethod.Post)
                     );
         }
         #endregion
@@ -679,7 +681,8 @@ namespace PlayerOOB.Data
 
         void dynamicData_PlayerEstGetMediaBackEnd_Error(object sender, DownloadMediaResponse downloadMediaResponse)
         {
-            DataProviderException dpe = new DataProviderException(downloadMediaResponse.Errors.Code, downloadMediaResponse.Errors.Message);
+            // A failed status may come with no errors block.
+            DataProviderException dpe = new DataProviderException(downloadMediaResponse.Errors?.Code, downloadMediaResponse.Errors?.Message);
             dpe.Identifier = ((DynamicDataRequest)sender).Identifier;
             if (PlayerEstGetMedia_Error != null)
                 PlayerEstGetMedia_Error(sender, new PlayerRoutedEventArgs(dpe));
@@ -736,9 +739,10 @@ namespace PlayerOOB.Data
                 dynamicData.DataLoadedError -= new RoutedEventHandler(dynamicData_PlayerEstGetMedia_Error);
 
                 DynamicDataRequest ddr1 = (DynamicDataRequest)sender;
-                PlayerMediaLicenser playerMediaLicenser = (PlayerMediaLicenser)ddr1.ExtraData;
+                PlayerMediaLicenser playerMediaLicenser = ddr1.ExtraData as PlayerMediaLicenser;
 
-                DownloadMediaResponse downloadMediaResponse = (DownloadMediaResponse)ddr1.Data;
+                // A plain player/getmedia request holds its provider type in Data, not a download response.
+                DownloadMediaResponse downloadMediaResponse = ddr1.Data as DownloadMediaResponse;
 
                 PlayerMedia playerMedia = new PlayerMedia(getProviderTypeDataRequest(sender), dynamicData.Document.Root);
 

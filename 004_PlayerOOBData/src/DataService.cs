@@ -1114,8 +1114,8 @@ namespace PlayerOOB.Data
                 target.Max.Minutes = source.Element("max").Element("minutes") != null ? XElementService.GetXElementIntValue(source.Element("max").Element("minutes")) : 0;
                 target.Max.Seconds = source.Element("max").Element("seconds") != null ? XElementService.GetXElementIntValue(source.Element("max").Element("seconds")) : 0;
                 target.Max.Time = source.Element("max").Element("Time") != null ? XElementService.GetXElementStringValue(source.Element("max").Element("Time")) : "";
-                target.Last.Progress = source.Element("max").Element("progress") != null ? XElementService.GetXElementIntValue(source.Element("max").Element("progress")) : 0;
-                target.Last.MaxProgress = source.Element("max").Element("progress") != null ? XElementService.GetXElementIntValue(source.Element("max").Element("progress")) : 0;
+                target.Max.Progress = source.Element("max").Element("progress") != null ? XElementService.GetXElementIntValue(source.Element("max").Element("progress")) : 0;
+                target.Max.MaxProgress = source.Element("max").Element("progress") != null ? XElementService.GetXElementIntValue(source.Element("max").Element("progress")) : 0;
 
             }
         }

@@ -20,8 +20,8 @@ namespace PlayerOOB.Data
     public class DynamicData
     {
         /// <summary>
-        /// Set only through the Document setter; the Document getter never reads it and re-parses
-        /// ResponseString on every access.
+        /// Set through the Document setter (BeginLoadSimple); cleared when a load starts, so the
+        /// getter parses ResponseString after the other loads.
         /// </summary>
         private XDocument _Document;
 
@@ -32,10 +32,11 @@ namespace PlayerOOB.Data
         public bool IsFailed { get; set; }
         public XDocument Document
         {
-            // Each read decrypts (when flagged) and parses ResponseString again, so callers should
-            // keep the result instead of reading this property repeatedly.
+            // Without a set document, each read decrypts (when flagged) and parses ResponseString
+            // again, so callers should keep the result instead of reading this property repeatedly.
             get
             {
+                if (_Document != null) return _Document;
                 string xml = ResponseString;
                 if (IsResponseEncrypted)
                     xml = CryptoService.Decrypt(xml);
@@ -100,6 +101,7 @@ namespace PlayerOOB.Data
         {
             // Reseteo de bandera Error al comienzo de un BeginLoad.
             this.Error = false;
+            this.Document = null;
 
             Console.WriteLine(this.Url);
             if (!Environment.CheckIsDesignMode())
@@ -153,6 +155,7 @@ namespace PlayerOOB.Data
         {
             // Reseteo de bandera Error al comienzo de un BeginLoadSimple.
             this.Error = false;
+            this.Document = null;
 
             Console.WriteLine(this.Url);
             if (!Environment.CheckIsDesignMode())
@@ -163,7 +166,7 @@ namespace PlayerOOB.Data
                 headerKeyValues.Add(new KeyValuePair<string, string>("authpn", "a"));
                 headerKeyValues.Add(new KeyValuePair<string, string>("authpt", "b"));
                 // Unlike BeginLoad this bypasses cacheWebClients and sets Document directly, not
-                // ResponseString, so the Document getter still parses the old ResponseString.
+                // ResponseString; the Document getter returns it.
                 this.FetchUrlImpl(retryCount: 0, url: this.Url, authHeader: null, typeToFetch: null, headerKeyValues: headerKeyValues, postValues: null, actionToInvokeWhenResultIsAvailable: (resultString, resultObject) =>
                 {
                     // Runs on the request callback thread, not the UI thread, so handlers of the
@@ -231,9 +234,9 @@ namespace PlayerOOB.Data
         {
             if (!url.UserEscaped)
             {
-                // Escapes the raw text only when the Uri was not marked as already escaped, to
-                // avoid double-escaping.
-                url = new Uri(Uri.EscapeUriString(url.OriginalString));
+                // The escaped form of the address: raw text is escaped, escapes already in it are
+                // kept as they are.
+                url = new Uri(url.AbsoluteUri);
             }
 
             var webRequest = (HttpWebRequest)HttpWebRequest.Create(url);
@@ -353,8 +356,6 @@ namespace PlayerOOB.Data
         protected void OnDataLoaded()
         {
             if (DataLoaded != null) DataLoaded(this, new RoutedEventArgs());
-            // Completion of any load, queued or not, advances the request queue.
-            checkQueue();
         }
 
         protected void OnDataLoadedOk()
@@ -370,8 +371,8 @@ namespace PlayerOOB.Data
         private Queue<DynamicDataRequest> _requestQueue;
 
         /// <summary>
-        /// Requests run one at a time in FIFO order; each completion dequeues the next through
-        /// OnDataLoaded.
+        /// Requests run one at a time in FIFO order; each queued completion dequeues the next
+        /// through checkQueue.
         /// </summary>
         public void EnqueueRequest(DynamicDataRequest request)
         {
@@ -410,6 +411,7 @@ namespace PlayerOOB.Data
             
             // Reseteo de bandera Error al comienzo de un BeginLoadQueue.
             this.Error = false;
+            this.Document = null;
 
             Console.WriteLine(request.Url);
 
@@ -466,6 +468,7 @@ namespace PlayerOOB.Data
             {
                 // Always advances the queue, even if the request callbacks above throw.
                 OnDataLoaded();
+                checkQueue();
             }
         }
         #endregion
@@ -526,10 +529,9 @@ namespace PlayerOOB.Data
 
                     if (e.Error is WebException)
                         {
-                            // Matched against a localized message text, so this branch is taken
-                            // only when the runtime reports NotFound in that language; otherwise
-                            // the failure counts as no connection.
-                            if (e.Error.Message.Equals("El servidor remoto devolvió un error: NotFound."))
+                            // A NotFound answer is a load error; any other failure counts as no
+                            // connection.
+                            if (((WebException)e.Error).Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound)
                             {
                                 this.Error = true;
                                 this.ErrorMessage = e.Result;
@@ -569,6 +571,7 @@ namespace PlayerOOB.Data
             finally
             {
                 OnDataLoaded();
+                checkQueue();
             }
         }
     }

@@ -4,14 +4,14 @@ using System.Xml.Linq;
 namespace PlayerOOB.Data
 {
     /// <summary>
-    /// A non-zero status throws PlayerMediaStatusException, not IsLoggedInResulStatusException.
+    /// A non-zero status throws IsLoggedInResulStatusException with the service's code.
     /// </summary>
     public class IsLoggedInResulStatus : ResulStatus
     {
         public IsLoggedInResulStatus(ProviderType providerType, XElement source)
             : base(providerType, source)
         {
-            if (this.status != 0) throw new PlayerMediaStatusException(this.code, this.error);
+            if (this.status != 0) throw new IsLoggedInResulStatusException(this.code, this.error);
         }
     }
     public class IsLoggedInResulResponse
@@ -32,8 +32,7 @@ namespace PlayerOOB.Data
         public IsLoggedInResulStatus status { get; set; }
         public IsLoggedInResulResponse response { get; set; }
         /// <summary>
-        /// The first catch below does not match the exception that the status block throws, so a
-        /// status error falls to the general catch and is wrapped without its code.
+        /// A status error keeps its code; any other failure is wrapped without one.
         /// </summary>
         public IsLoggedInResul(ProviderType providerType, XElement source)
         {

@@ -107,9 +107,8 @@ namespace PlayerOOB.Data
         /// it throws.
         /// </summary>
         public PlayerMedia FillData(){
-            // Passing null to the single-argument constructor fails in the base class as it reads
-            // the inner exception's message.
-            if(this.DownloadResponse == null || this.LicenserResponse == null) throw new PlayerMedia.PlayerMediaException(null);
+            // Without both responses there is nothing to fill: the caller gets a media error.
+            if(this.DownloadResponse == null || this.LicenserResponse == null) throw new PlayerMedia.PlayerMediaException(new InvalidOperationException());
 
             PlayerMediaLicenserResponse licenser = this.LicenserResponse;
             PlayerOOB.Data.DownloadResponse.Response downloadResponse = this.DownloadResponse.Response;

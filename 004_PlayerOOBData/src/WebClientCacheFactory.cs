@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.ComponentModel;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -250,8 +251,8 @@ namespace PlayerOOB.Data
         }
 
         /// <summary>
-        /// Stores the completed event args, including a failed or cancelled result, so later calls
-        /// for the same address get that same result.
+        /// Stores the completed event args, so later calls for the same address get that same
+        /// result while it is valid.
         /// </summary>
         void oWebClient_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
@@ -317,8 +318,8 @@ namespace PlayerOOB.Data
                     if (_cache[request].isValid())
                     {
                         // The stored OpenReadCompletedEventArgs, and so the same Result stream, is
-                        // handed to every caller. A stream one caller has already read or closed
-                        // is passed on as it is.
+                        // handed to every caller, rewound to its start.
+                        _cache[request].ResponseBinary.Result.Position = 0;
                         completedEventHandler(oWebClient, _cache[request].ResponseBinary);
                     }
                     else
@@ -361,6 +362,7 @@ namespace PlayerOOB.Data
                 {
                     if (_cache[request].isValid())
                     {
+                        _cache[request].ResponseBinary.Result.Position = 0;
                         completedEventHandler(oWebClient, _cache[request].ResponseBinary);
                     }
                     else
@@ -401,6 +403,7 @@ namespace PlayerOOB.Data
                 {
                     if (_cache[request].isValid())
                     {
+                        _cache[request].ResponseBinary.Result.Position = 0;
                         completedEventHandler(oWebClient, _cache[request].ResponseBinary);
                     }
                     else
@@ -441,6 +444,7 @@ namespace PlayerOOB.Data
                 {
                     if (_cache[request].isValid())
                     {
+                        _cache[request].ResponseBinary.Result.Position = 0;
                         completedEventHandler(oWebClient, _cache[request].ResponseBinary);
                     }
                     else
@@ -531,11 +535,14 @@ namespace PlayerOOB.Data
         public DateTime ResponseBinaryTime { get; set; }
         public cacheItemType Type { get; set; }
         /// <summary>
-        /// Always returns true, so stored results never expire.
+        /// Stored results never expire, but a failed or cancelled one is not valid, so the address
+        /// is downloaded again; a binary one is valid only while its stream can be read again
+        /// from the start.
         /// </summary>
         public bool isValid()
         {
-            return true;
+            AsyncCompletedEventArgs result = Type == cacheItemType.String ? (AsyncCompletedEventArgs)ResponseString : ResponseBinary;
+            return result.Error == null && !result.Cancelled && (Type == cacheItemType.String || ResponseBinary.Result.CanSeek);
         }
     }
 }

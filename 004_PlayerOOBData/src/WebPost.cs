@@ -174,10 +174,10 @@ namespace PlayerOOB.Data
         {
             // Adds all data to the post body
             string wPostData = "";
-            // Keys and values are joined without URL encoding. Every pair starts with '&', so a
-            // body begins "&a=1&b=2".
+            // Keys and values are URL-encoded. Every pair starts with '&', so a body begins
+            // "&a=1&b=2".
             foreach (var element in Data)
-                wPostData += "&" + element.Key + "=" + element.Value;
+                wPostData += "&" + Uri.EscapeDataString(element.Key) + "=" + Uri.EscapeDataString(element.Value);
 
             // Adds a default sender if necessary
             if (wPostData.Length == 0)
@@ -189,7 +189,17 @@ namespace PlayerOOB.Data
             // change once the stream is open.
             cRequest.ContentType = MIME_FORM;
 
-            Stream postStream = cRequest.EndGetRequestStream(asy);
+            Stream postStream;
+            try
+            {
+                postStream = cRequest.EndGetRequestStream(asy);
+            }
+            catch (Exception ex)
+            {
+                ErrorMessage = ex.Message;
+                syncContext.Post(state => Status = States.Error, null);
+                return;
+            }
             var wStreamWriter = new StreamWriter(postStream);
             wStreamWriter.Write(wPostData);
             // Closing the writer also closes the request stream. The response cannot be requested
@@ -204,9 +214,23 @@ namespace PlayerOOB.Data
         public void ResponseStreamCallBack(IAsyncResult asy)
         {
             HttpWebRequest theRequest = asy.AsyncState as HttpWebRequest;
-            // EndGetResponse throws a WebException on HTTP errors, and nothing here catches it, so
-            // Status is not changed on that path.
-            WebResponse response = theRequest.EndGetResponse(asy);
+            WebResponse response;
+            try
+            {
+                response = theRequest.EndGetResponse(asy);
+            }
+            catch (WebException ex)
+            {
+                // HTTP error statuses throw too: a 404 goes on to ObtainResult's not-found branch,
+                // any other failure is an error here.
+                response = ex.Response as HttpWebResponse;
+                if (response == null || ((HttpWebResponse)response).StatusCode != HttpStatusCode.NotFound)
+                {
+                    ErrorMessage = ex.Message;
+                    syncContext.Post(state => Status = States.Error, null);
+                    return;
+                }
+            }
 
             // this will be called after the information is fully read. 
             syncContext.Post(ObtainResult, response);
@@ -216,7 +240,6 @@ namespace PlayerOOB.Data
         // This callback is fired on the SyncContext thread.
         protected void ObtainResult(object state)
         {
-            // The 404 branch is reached only if the response did not throw first.
             var httpWebResponse = (HttpWebResponse)state;
             if (httpWebResponse.StatusCode != HttpStatusCode.NotFound)
             {
@@ -239,6 +262,7 @@ namespace PlayerOOB.Data
                 Debug(ErrorMessage);
                 Status = States.Error;
             }
+            httpWebResponse.Close();
         }
 
         /// <summary> Overridable. Must be used from here </summary>

@@ -17,11 +17,11 @@ namespace PlayerOOB.Data
 
             if (element != null)
             {
-                // The test parses as a double in the current culture, so a value like "2147483648"
-                // passes here and then int.Parse throws, with no catch in this method.
+                // The test parses as a double in the current culture, so the value is read as one
+                // too: "2147483648" is beyond int and still true.
                 if (isNumeric(element.Value, NumberStyles.Integer))
                 {
-                    int i = int.Parse(element.Value);
+                    double i = double.Parse(element.Value, NumberStyles.Integer);
                     value = i != 0;
                 }
                 else if (element.Value.ToLower() == "s" || element.Value.ToLower() == "true" || element.Value.ToLower() == "verdadero")

@@ -127,6 +127,13 @@ namespace PlayerOOB.Data
         public Boolean isMA;
 
         /// <summary>
+        /// Made once: a serializer with its own root is not cached by the runtime, and each new one
+        /// generates an assembly that is never unloaded.
+        /// </summary>
+        private static readonly XmlSerializer OptionsSerializer = new XmlSerializer(typeof(List<ExtendedDataMediaLanguageOption>),
+                                       new XmlRootAttribute("options"));
+
+        /// <summary>
         /// Throws if the document has no "options" element, because Current is then null.
         /// </summary>
         public ContentData(XDocument source)
@@ -145,8 +152,7 @@ namespace PlayerOOB.Data
             var cleanReader = descendantWriter.Current.CreateReader();
 
 
-            XmlSerializer Serializer1 = new XmlSerializer(typeof(List<ExtendedDataMediaLanguageOption>),
-                                       new XmlRootAttribute("options"));
+            XmlSerializer Serializer1 = OptionsSerializer;
             this.LangOptions = (List<ExtendedDataMediaLanguageOption>)Serializer1.Deserialize(cleanReader);
 
             // Iterates over a copy so that LangOptions can be changed during the loop.

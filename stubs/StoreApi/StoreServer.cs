@@ -209,7 +209,7 @@ namespace PlayerOOB.StoreApi
                 case MicroFwkHost + "/services/apa/metadata":
                     return Text(context, 200, "application/json", ApaDocument());
                 case MicroFwkHost + "/services/user/login":
-                    return Xml(context, Login(request));
+                    return request.ReadFormAsync().ContinueWith(form => Xml(context, Login(request, form.Result))).Unwrap();
                 case MicroFwkHost + "/services/user/isloggedin":
                     return Xml(context, IsLoggedIn(request));
                 case MicroFwkHost + "/services/user/push_session":
@@ -289,10 +289,13 @@ namespace PlayerOOB.StoreApi
                 new XElement("date", Now()));
         }
 
-        private XElement Login(HttpRequest request)
+        /// <summary>
+        /// The credentials come in the POST's form body, the session (HKS) in the address.
+        /// </summary>
+        private XElement Login(HttpRequest request, IFormCollection form)
         {
-            Account account = Load<List<Account>>("accounts.json").FirstOrDefault(a => string.Equals(a.Username, Q(request, "username"), StringComparison.OrdinalIgnoreCase));
-            if (account == null || account.Password != Q(request, "password"))
+            Account account = Load<List<Account>>("accounts.json").FirstOrDefault(a => string.Equals(a.Username, form["username"], StringComparison.OrdinalIgnoreCase));
+            if (account == null || account.Password != form["password"])
             {
                 return Root(request, "1", Errors("user_login_invalido", "El usuario {@username} o la contraseña no son correctos."));
             }

@@ -7,10 +7,12 @@ using System.Net;
 using System.Reflection;
 using System.Text.Json;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Threading;
 using PlayerOOB.Config;
 using PlayerOOB.Data;
 using PlayerOOB.Data.Types;
+using PlayerOOB.Data.types.DynamicRequest;
 using PlayerOOB.StoreApi;
 using Xunit;
 
@@ -62,7 +64,9 @@ namespace PlayerOOB.Tests
         [Fact]
         public void LoginGivesTheUsersDataOrTheInvalidCredentialsCode()
         {
-            Store.Fresh();
+            var log = new StringWriter();
+            using StoreServer server = StoreServer.Start(0, TextWriter.Synchronized(log));
+            WebRequest.DefaultWebProxy = new WebProxy(server.ProxyAddress);
             string hks = Hks();
 
             var wrong = Call<UserPasswordInvalidRoutedEventArgs>("UserPasswordInvalid", () => provider.login(ProviderType.JSON, "ana@videoportal.test", "Mala999", hks));
@@ -73,6 +77,9 @@ namespace PlayerOOB.Tests
             Assert.Equal(AnaHash, ok.data.response.session_userhash);
             Assert.Equal(hks, ok.data.response.session_stringvalue);
             Assert.False(string.IsNullOrEmpty(ok.data.response.user_token));
+            // The credentials travel in the POST's body, not in the address.
+            Assert.Contains("POST http://" + StoreServer.MicroFwkHost + "/services/user/login?HKS=" + hks, log.ToString());
+            Assert.DoesNotContain("Prueba123", log.ToString());
         }
 
         [Fact]
@@ -136,6 +143,87 @@ namespace PlayerOOB.Tests
             Assert.Equal("ES", media.DownloadResponse.Response.Media.Subtitles.Selected);
             Assert.EndsWith("/el_viaje.es.srt", media.DownloadResponse.Response.Media.Subtitles.Options.ES.External);
             Assert.StartsWith("http://" + StoreServer.MicroFwkHost + "/services/track/download?", media.Response.TrackingList[Track.Download]);
+        }
+
+        [Fact]
+        public void PlainPlayerGetMediaWithoutDownloadDataIsAMediaError()
+        {
+            StoreServer server = Store.Fresh();
+            server.MarkPurchase("1001", "5001");
+            var error = Call<PlayerRoutedEventArgs>("PlayerEstGetMedia_Error", () => provider.PlayerEST_PlayerGetMedia(ProviderType.MicroFwk, "5001-7001-SD", "1001", AnaHash, "h1",
+                "5001", "7001", "ES", "SD", "smooth_streaming", "mexico"));
+            Assert.Equal("MEDIA", error.ErrorException.Code);
+            Assert.Equal("5001-7001-SD", error.ErrorException.Identifier);
+        }
+
+        [Fact]
+        public void ViewingTimeKeepsTheLastAndTheMaximumProgressApart()
+        {
+            var time = new VisTime(ProviderType.MicroFwk, System.Xml.Linq.XElement.Parse("<vistime><last><progress>10</progress></last><max><progress>40</progress></max></vistime>"));
+            Assert.Equal(10, time.Last.Progress);
+            Assert.Equal(40, time.Max.Progress);
+        }
+
+        [Fact]
+        public void PlainLoadsInThePageReadTheirOwnAnswerAndLeaveTheQueueAlone()
+        {
+            StoreServer server = Store.Fresh();
+            server.MediaDelay = TimeSpan.FromSeconds(1);
+            System.Windows.Browser.HtmlPage.IsEnabled = true;
+            try
+            {
+                var data = new DynamicData(new Uri(CurrentConfig.DataProvider + "startheaderinfo?format=xml&title=el%20viaje"), "");
+                var simple = new TaskCompletionSource<bool>();
+                data.DataLoaded += (s, e) => simple.TrySetResult(true);
+                data.BeginLoadSimple();
+                Assert.True(simple.Task.Wait(TimeSpan.FromSeconds(15)), "no answer to BeginLoadSimple");
+                Assert.Equal("el viaje", data.Document.Root.Element("entry").Element("title").Value);
+
+                // A plain load that ends while a queued request is in flight leaves that request its answer.
+                var queued = new TaskCompletionSource<bool>();
+                Dispatcher.Main.Invoke(() =>
+                {
+                    data.EnqueueRequest(new DynamicDataRequest(new Uri("http://" + StoreServer.MediaHost + "/vod/7001/7001.ism/QualityLevels(400000)/Fragments(video=0)"),
+                        (s, e) => queued.TrySetResult(true), (s, e) => queued.TrySetResult(false), (s, e) => queued.TrySetResult(false)));
+                    data.BeginLoad(false);
+                });
+                Assert.True(queued.Task.Wait(TimeSpan.FromSeconds(15)) && queued.Task.Result, "the queued request lost its answer");
+            }
+            finally
+            {
+                System.Windows.Browser.HtmlPage.IsEnabled = false;
+            }
+        }
+
+        [Fact]
+        public void AFailedLoadIsNotKeptAndItsAddressIsAskedAgain()
+        {
+            Uri closed;
+            using (StoreServer gone = StoreServer.Start(0)) closed = gone.ProxyAddress;
+            WebRequest.DefaultWebProxy = new WebProxy(closed);
+            System.Windows.Browser.HtmlPage.IsEnabled = true;
+            try
+            {
+                var data = new DynamicData(new Uri(CurrentConfig.DataProvider + "startheaderinfo?format=xml&load=" + Guid.NewGuid().ToString("N")), "");
+                Assert.True(Load(data), "the load with no store failed");
+                Store.Fresh();
+                Assert.False(Load(data), "the load was not asked again");
+            }
+            finally
+            {
+                System.Windows.Browser.HtmlPage.IsEnabled = false;
+            }
+
+            static bool Load(DynamicData data)
+            {
+                var loaded = new TaskCompletionSource<bool>();
+                RoutedEventHandler handler = (s, e) => loaded.TrySetResult(data.Error);
+                data.DataLoaded += handler;
+                Dispatcher.Main.Invoke(() => data.BeginLoad(true));
+                Assert.True(loaded.Task.Wait(TimeSpan.FromSeconds(15)), "no answer to BeginLoad");
+                data.DataLoaded -= handler;
+                return loaded.Task.Result;
+            }
         }
 
         [Fact]
