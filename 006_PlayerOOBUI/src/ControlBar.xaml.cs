@@ -160,15 +160,21 @@ namespace PlayerOOB.UI
       }
       internal set
       {
-        // Handlers are detached from the old player before replacing it, so two players never both
-        // drive this bar. The mediaPlayer and timer handlers added in InitializeControlBar are not
-        // detached here.
+        // Handlers are detached from the old player and its media element before replacing it, so
+        // two players never both drive this bar. The timers are recreated in InitializeControlBar.
         if (_player != null)
         {
           _player.onOpened -= new EventHandler<EventArgs>(_player_onOpened);
           _player.onStateChange -= new EventHandler<PlayerStateChangeEventArgs>(_player_onStateChange);
           _player.onVolumeChange -= new EventHandler<EventArgs>(_player_onVolumeChange);
           _player.onMuteChange -= new EventHandler<EventArgs>(_player_onMuteChange);
+          if (_player.mediaPlayer != null)
+          {
+            _player.mediaPlayer.ManifestReady -= new EventHandler<EventArgs>(mediaPlayer_ManifestReady);
+            _player.mediaPlayer.DownloadTrackChanged -= new EventHandler<Microsoft.Web.Media.SmoothStreaming.TrackChangedEventArgs>(mediaPlayer_DownloadTrackChanged);
+            _player.mediaPlayer.PlaybackTrackChanged -= new EventHandler<Microsoft.Web.Media.SmoothStreaming.TrackChangedEventArgs>(mediaPlayer_PlaybackTrackChanged);
+            _player.mediaPlayer.VideoHighestPlayableTrackChanged -= new EventHandler<Microsoft.Web.Media.SmoothStreaming.TrackChangedEventArgs>(mediaPlayer_VideoHighestPlayableTrackChanged);
+          }
         }
         _player = value;
 
@@ -429,6 +435,8 @@ namespace PlayerOOB.UI
 
     private void InitializeControlBar()
     {
+      // Cleared until the end, so the new player's volume does not change its mute flag.
+      _initializedControlBar = false;
       if (_player != null)
       {
         _player.onOpened += new EventHandler<EventArgs>(_player_onOpened);
@@ -474,11 +482,14 @@ namespace PlayerOOB.UI
         _player.mediaPlayer.VideoHighestPlayableTrackChanged += new EventHandler<Microsoft.Web.Media.SmoothStreaming.TrackChangedEventArgs>(mediaPlayer_VideoHighestPlayableTrackChanged);
       }
 
-      // Subscribed on each call, so every player assignment adds another handler to the same
+      // Removed first, so a later player assignment does not add a second handler to the same
       // slider and label events.
+      sldPosition.SnapClick -= new MouseButtonEventHandler(sldPosition_SnapClick);
       sldPosition.SnapClick += new MouseButtonEventHandler(sldPosition_SnapClick);
+      sldPosition.ValueChanged -= new RoutedPropertyChangedEventHandler<double>(sldPosition_ValueChanged);
       sldPosition.ValueChanged += new RoutedPropertyChangedEventHandler<double>(sldPosition_ValueChanged);
 
+      lblPosition.MouseLeftButtonUp -= new MouseButtonEventHandler(lblPosition_MouseLeftButtonUp);
       lblPosition.MouseLeftButtonUp += new MouseButtonEventHandler(lblPosition_MouseLeftButtonUp);
 
       _initializedControlBar = true;

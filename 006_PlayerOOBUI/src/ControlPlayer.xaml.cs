@@ -192,8 +192,8 @@ namespace PlayerOOB.UI
             _timerControlBarFullScreen = new DispatcherTimer();
             _timerControlBarFullScreen.Tick += _timerControlBarFullScreen_Tick;
 
-            // This timer gets no Tick handler, so starting it hides nothing.
             _timerControlBarNormalScreen = new DispatcherTimer();
+            _timerControlBarNormalScreen.Tick += delegate { if (doOnHide()) _timerControlBarNormalScreen.Stop(); };
 
             //Asignar a MediaElement
             mediaPlayer.AutoPlay = true;
@@ -355,8 +355,8 @@ namespace PlayerOOB.UI
                 s = strPlayReadyInitiatorHeader.IndexOf("<LA_URL>");
                 x = strPlayReadyInitiatorHeader.IndexOf("</LA_URL>");
                 // The offset 8 is the length of "<LA_URL>", which the same opening/closing
-                // arithmetic uses.
-                string magicKeyUrl = strPlayReadyInitiatorHeader.Substring(s + 8, x - s - 8);
+                // arithmetic uses. The licence URL is optional in the header.
+                string magicKeyUrl = s < 0 ? null : strPlayReadyInitiatorHeader.Substring(s + 8, x - s - 8);
                 _currentVideo.KID = magicKey;
                 _currentVideo.LA_URL = magicKeyUrl;
 
@@ -429,8 +429,8 @@ namespace PlayerOOB.UI
 
             LogHelper.SaveLog("ControlPlayer:mediaPlayer_MediaOpened");
 
-            // This handler is attached on every MediaOpened, so each opening adds one more
-            // subscription to MarkerReached.
+            // Removed first, so each MediaOpened leaves a single subscription to MarkerReached.
+            mediaPlayer.MarkerReached -= new TimelineMarkerRoutedEventHandler(ssmePlayer_MarkerReached);
             mediaPlayer.MarkerReached += new TimelineMarkerRoutedEventHandler(ssmePlayer_MarkerReached);
             // Subtitles are loaded after the handler is attached, so markers that are reached
             // right away are already handled.

@@ -38,8 +38,8 @@ namespace PlayerOOB.UI
         {
             if (onRefreshContent != null)
             {
-                // Sends the current exception as sender instead of this control, so handlers must
-                // not cast the sender to Error.
+                // Sends the exception last loaded as sender instead of this control, so handlers
+                // must not cast the sender to Error.
                 onRefreshContent(CurrentPlayerException, new EventArgs());
             }
         }
@@ -96,6 +96,7 @@ namespace PlayerOOB.UI
         /// </summary>
         public void LoadExceptionInfo(PlayerRoutedEventArgs e)
         {
+              CurrentPlayerException = e.ErrorException;
               this.ErrorTitle.Text = MediaTitle;
               this.ErrorMessage.Text = "";
               HelpCode = "";

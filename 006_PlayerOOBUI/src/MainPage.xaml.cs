@@ -777,6 +777,7 @@ namespace PlayerOOB.UI
             // Created only after APA succeeds. isLoginPropertyChanged calls _timer.Stop(), and the
             // isLogin updates above are queued on the dispatcher rather than set directly. The
             // interval is 900 seconds, which is 15 minutes between background queue syncs.
+            if (_timer != null) _timer.Stop();
             _timer = new DispatcherTimer();
             _timer.Interval = new TimeSpan(0, 0, 900);
             _timer.Tick += new EventHandler(_timer_Tick);
@@ -1136,9 +1137,11 @@ namespace PlayerOOB.UI
                     JsonValue hkSboardStringK1 = JsonValue.Parse(dataApa)[key1];
                     try
                     {
+                        // An object value is read as it is; JSON text has no keys and falls back
+                        // to its default entry below.
                         if (hkSboardStringK1.ContainsKey(Region))
                         {
-                            JsonValue hkSboardK1R = JsonValue.Parse(hkSboardStringK1)[Region];
+                            JsonValue hkSboardK1R = hkSboardStringK1[Region];
 
                             if (hkSboardK1R.ContainsKey(key2))
                             {
@@ -1149,7 +1152,8 @@ namespace PlayerOOB.UI
                     }
                     catch (Exception)
                     {
-                        return GetParameterRegionOneKeysApa(hkSboardStringK1, key2);
+                        // key1's value comes as JSON text or as an object.
+                        return GetParameterRegionOneKeysApa(hkSboardStringK1.JsonType == JsonType.String ? (string)hkSboardStringK1 : hkSboardStringK1.ToString(), key2);
                     }
 
                 }
@@ -1342,14 +1346,14 @@ namespace PlayerOOB.UI
 
             RemoveVideo(Video.Status.Synchronizing);
 
-            foreach (Video item in _users.Videos.ToList().Where(c => c.VideoStatus == Video.Status.Downloading))
+            // Taken before the statuses change, so the second loop still finds them.
+            List<Video> downloading = _users.Videos.Where(c => c.VideoStatus == Video.Status.Downloading).ToList();
+            foreach (Video item in downloading)
             {
-                // Only the status changes here. The running transfer is stopped by
-                // downloader_DownloadProgress when its next progress event sees DownloadPaused.
                 item.VideoStatus = Video.Status.DownloadPaused;
             }
 
-            foreach (Video item in _users.Videos.ToList().Where(c => c.VideoStatus == Video.Status.Downloading))
+            foreach (Video item in downloading)
             {
                 _downloader.StopDownload(item.User_Id, item);
             }
@@ -1776,7 +1780,7 @@ namespace PlayerOOB.UI
                 if (e.ErrorException.Identifier != null && e.ErrorException.Identifier.Length > 0)
                 {
                     Video localVideo = _users.GetVideo(e.ErrorException.Identifier);
-                    localVideo.VideoStatus = Video.Status.Error;
+                    if (localVideo != null) localVideo.VideoStatus = Video.Status.Error;
                 }
 
                 if (e.ErrorException.Code != null)
@@ -1784,7 +1788,7 @@ namespace PlayerOOB.UI
                     if (!string.IsNullOrEmpty(e.ErrorException.Identifier))
                     {
                         Video localVideo = _users.GetVideo(e.ErrorException.Identifier);
-                        localVideo.VideoStatus = Video.Status.Error;
+                        if (localVideo != null) localVideo.VideoStatus = Video.Status.Error;
                     }
 
                     LogHelper.SaveLog("MainPage:_dataProviderService_DataProviderError " + e.ErrorException.Message);
@@ -1874,6 +1878,8 @@ namespace PlayerOOB.UI
             // identifier that contained '-' would not be found here.
             string identifier = postRequest.Identifier.Split('-')[0];
             Video localVideo = _users.GetVideo(identifier);
+            // The video may have been removed meanwhile.
+            if (localVideo == null) return;
             localVideo.ExtSub = e.data;
             DataService.SaveUsers(_users);
 

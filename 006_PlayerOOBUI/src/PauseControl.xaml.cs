@@ -83,6 +83,10 @@ namespace PlayerOOB.UI
             {
                 Calificacion.Text = video.Media.Rating.Code;
             }
+            else
+            {
+                Calificacion.Text = "";
+            }
 
             // Passing false jumps straight to each state with no animated transition.
             VisualStateManager.GoToState(this, cVisualState_Full, false);

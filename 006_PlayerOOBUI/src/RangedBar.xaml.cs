@@ -97,25 +97,25 @@ namespace PlayerOOB.UI
             DependencyProperty.Register("LayoutRootWidthProperty",
                                         typeof (double),
                                         typeof (RangedBar),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(0.0));
 
         public static readonly DependencyProperty OffsetSizeWidthProperty =
             DependencyProperty.Register("OffsetSizeWidthProperty",
                                         typeof (double),
                                         typeof (RangedBar),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(0.0));
 
         public static readonly DependencyProperty BarSizeWidthProperty =
             DependencyProperty.Register("BarSizeWidthProperty",
                                         typeof (double),
                                         typeof (RangedBar),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(0.0));
 
         public static readonly DependencyProperty ThumbSizeCorrectionProperty =
             DependencyProperty.Register("ThumbSizeCorrectionProperty",
                                         typeof (double),
                                         typeof (RangedBar),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(0.0));
 
         #endregion
 

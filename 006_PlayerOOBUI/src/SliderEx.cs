@@ -251,15 +251,16 @@ namespace PlayerOOB.UI
             if (DecreaseRepeatButtonElement != null)
             {
                 DecreaseRepeatButtonElement.Click += DecreaseRepeatButtonElement_Click;
-                // A press on the large-change buttons also snaps to the click point. The Click
+                // A press on the large-change buttons also snaps to the click point; the button
+                // marks the press handled, so the handler asks for handled presses too. The Click
                 // handlers below then hold back DecreaseClick and IncreaseClick while snapping is
                 // on, so one press raises only one action.
-                DecreaseRepeatButtonElement.MouseLeftButtonDown += OnThumbMouseLeftButtonDown;
+                DecreaseRepeatButtonElement.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnThumbMouseLeftButtonDown), true);
             }
             if(IncreaseRepeatButtonElement != null)
             {
                 IncreaseRepeatButtonElement.Click += IncreaseRepeatButtonElement_Click;
-                IncreaseRepeatButtonElement.MouseLeftButtonDown += OnThumbMouseLeftButtonDown;
+                IncreaseRepeatButtonElement.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnThumbMouseLeftButtonDown), true);
             }
 
             //forzso setter de readonly
@@ -322,7 +323,7 @@ namespace PlayerOOB.UI
                 double valTick = (MousePoint.X - HorizontalThumbElement.ActualWidth / 2) /
                                       (this.ActualWidth - HorizontalThumbElement.ActualWidth) * this.Maximum;
                 //compruebo el limite
-                if (valTick < 0) valTick = MousePoint.X;
+                if (valTick < 0) valTick = 0;
                 if (valTick > this.Maximum) valTick = this.Maximum;
 
                 //tooltip
@@ -356,7 +357,7 @@ namespace PlayerOOB.UI
                 double valTick = (MousePoint.X - HorizontalThumbElement.ActualWidth / 2) /
                                       (this.ActualWidth - HorizontalThumbElement.ActualWidth) * this.Maximum;
                 //compruebo el limite
-                if (valTick < 0) valTick = MousePoint.X;
+                if (valTick < 0) valTick = 0;
                 if (valTick > this.Maximum) valTick = this.Maximum;
                 this.Value = valTick;
 

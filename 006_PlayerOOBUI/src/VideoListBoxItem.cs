@@ -94,6 +94,13 @@ namespace PlayerOOB.UI
 
         void VideoListBoxItem_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            // The previous video no longer reaches this item.
+            Video previous = e.OldValue as Video;
+            if (previous != null)
+            {
+                previous.StatusChanged -= new RoutedEventHandler(this.video_StatusChanged);
+                previous.ExpirationDateChanged -= new RoutedEventHandler(this.video_ExpirationDateChanged);
+            }
             this.refreshStatus();
         }
 
@@ -217,7 +224,7 @@ namespace PlayerOOB.UI
 
         /// <summary>
         /// Re-subscribes to the current video's events on every refresh, removing first so the
-        /// handlers stay single; a previous DataContext video keeps its subscription.
+        /// handlers stay single; a previous DataContext video is released when it changes.
         /// </summary>
         private void refreshStatus()
         {

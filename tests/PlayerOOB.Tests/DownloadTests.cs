@@ -105,6 +105,10 @@ namespace PlayerOOB.Tests
                 host.OnUI(() => timer.Interval = TimeSpan.FromMilliseconds(100));
                 host.Until(() => host.Video("5003")?.VideoStatus == Video.Status.Error, "the timer's sync");
                 Assert.False(host.Shows("ctrlMessage"));
+
+                // The same title in another quality is another download.
+                store.Enqueue(new QueueEntry { UserId = "1002", GroupId = "5003", ContentId = "7003", Dubsub = "ES", Quality = "HD" });
+                host.Until(() => ((ListBox)host.Find("cmbVideos")).Items.Cast<Video>().Count(v => v.Group_id == "5003") == 2, "the HD entry");
             }
             finally
             {

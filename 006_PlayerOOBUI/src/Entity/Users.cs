@@ -35,6 +35,8 @@ namespace PlayerOOB.UI.Entity
             set
             {
                 this._CurrentUser = value;
+                // The video cache is checked against this ID.
+                if (value != null) this._CurrentUserID = value.Identifier;
                 this.SendVideosChange();
             }
         }
@@ -82,7 +84,7 @@ namespace PlayerOOB.UI.Entity
                     this._Videos = new ObservableCollection<Video>();
                 }
                 Video video = this._Videos.FirstOrDefault<Video>();
-                bool flag = (video != null) && (video.User_Id == this.CurrentUserID);
+                bool flag = (video != null) && (this._CurrentUser != null) && (video.User_Id == this.CurrentUserID);
                 // The cache is cleared when it holds another person's videos, or this person's but
                 // with a different count; a same-count change in content is not detected.
                 if (((this._Videos.Count > 0) && !flag) || (flag && (this._Videos.Count != this._CurrentUser.Videos.Count)))
@@ -230,10 +232,10 @@ namespace PlayerOOB.UI.Entity
 
         public bool ContainsVideo(string group_id, string content_id, string quality)
         {
-            // Matches on group only; content_id and quality do not affect the result, and only the
-            // selected person's videos are searched.
+            // Matches on group, content and quality, as the video's key does; only the selected
+            // person's videos are searched.
             IEnumerable<Video> enumerable = from x in this.Videos.ToList<Video>()
-                where x.Group_id == group_id
+                where x.Group_id == group_id && x.Content_id == content_id && x.VideoQuality == quality
                                             select x;
             return ((enumerable != null) && (enumerable.Count<Video>() > 0));
         }

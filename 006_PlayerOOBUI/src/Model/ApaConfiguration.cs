@@ -13,7 +13,7 @@ namespace PlayerOOB.UI.Model
     {
         public void SetMetadata(IDictionary<string, Object> metadata)
         {
-            this.SetMetadata(metadata);
+            this.Set(metadata);
         }
     }
 }

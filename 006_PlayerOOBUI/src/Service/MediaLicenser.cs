@@ -167,6 +167,8 @@ namespace PlayerOOB.UI.Service
                 {
                     video = Users.GetVideo(Video.GenerateKey(playermedialicenser.Entry.group_id, "", playermedialicenser.Entry.Quality));
                 }
+                // The video may have been removed while the licence was asked for.
+                if (video == null) return;
 
                 video.setMediaLicense(playermedialicenser);
                 // The licence and acquisition date are saved before DRM acquisition starts, so

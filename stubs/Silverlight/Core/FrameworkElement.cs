@@ -23,6 +23,8 @@ namespace System.Windows
         public static readonly DependencyProperty OpacityProperty =
             DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
 
+        public static readonly RoutedEvent MouseLeftButtonDownEvent = new RoutedEvent("MouseLeftButtonDown");
+
         private readonly Dictionary<string, Delegate> handlers = new Dictionary<string, Delegate>();
 
         public Visibility Visibility
@@ -52,6 +54,13 @@ namespace System.Windows
         public void PerformKeyDown(Key key)
         {
             Raise("KeyDown", new KeyEventArgs(key), true);
+        }
+
+        /// <summary>Adds a handler for the event; handledEventsToo changes nothing here, as no stand-in control
+        /// marks a mouse press handled.</summary>
+        public void AddHandler(RoutedEvent routedEvent, Delegate handler, bool handledEventsToo)
+        {
+            Add(routedEvent.Name, handler);
         }
 
         internal FrameworkElement VisualParent { get; set; }

@@ -1,6 +1,17 @@
-// Stand-in for Silverlight 5's routed event arguments and handlers, Point and Duration (System.Windows).
+// Stand-in for Silverlight 5's routed events, their arguments and handlers, Point and Duration (System.Windows).
 namespace System.Windows
 {
+    /// <summary>A routed event's identifier (UIElement.AddHandler).</summary>
+    public sealed class RoutedEvent
+    {
+        internal RoutedEvent(string name)
+        {
+            Name = name;
+        }
+
+        internal string Name { get; }
+    }
+
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
     public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
