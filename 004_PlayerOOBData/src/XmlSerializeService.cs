@@ -152,8 +152,7 @@ namespace PlayerOOB.Data
             var cleanReader = descendantWriter.Current.CreateReader();
 
 
-            XmlSerializer Serializer1 = OptionsSerializer;
-            this.LangOptions = (List<ExtendedDataMediaLanguageOption>)Serializer1.Deserialize(cleanReader);
+            this.LangOptions = (List<ExtendedDataMediaLanguageOption>)OptionsSerializer.Deserialize(cleanReader);
 
             // Iterates over a copy so that LangOptions can be changed during the loop.
             new List<ExtendedDataMediaLanguageOption>(LangOptions).ForEach(o =>
