@@ -23,7 +23,7 @@ namespace PlayerOOB.Helper
 
             for (int i = 0; i < chrMessage.Length; i++)
             {
-                chrResult[i] = (char)((int)chrMessage[i] ^ (int)key[i % key.Length]);
+                chrResult[i] = (char)(chrMessage[i] ^ key[i % key.Length]);
             }
 
             return Convert.ToBase64String(Encoding.Unicode.GetBytes(chrResult));
@@ -43,7 +43,7 @@ namespace PlayerOOB.Helper
 
             for (int i = 0; i < chrMessage.Length; i++)
             {
-                chrResult[i] = (char)((int)chrMessage[i] ^ (int)key[i % key.Length]);
+                chrResult[i] = (char)(chrMessage[i] ^ key[i % key.Length]);
             }
 
             String base64_s = new string(chrResult);

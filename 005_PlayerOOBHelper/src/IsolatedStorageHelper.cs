@@ -29,8 +29,7 @@ namespace PlayerOOB.Helper
                 {
                     using (IsolatedStorageFile myFile = IsolatedStorageFile.GetUserStoreForApplication())
                     {
-                        IsolatedStorageFileStream fs = null;
-                        fs = new IsolatedStorageFileStream(filename, FileMode.Create, myFile);
+                        IsolatedStorageFileStream fs = new IsolatedStorageFileStream(filename, FileMode.Create, myFile);
                         using (var writer = new StreamWriter(fs))
                         {
                             writer.Write(content);
@@ -58,8 +57,7 @@ namespace PlayerOOB.Helper
                 {
                     using (IsolatedStorageFile myFile = IsolatedStorageFile.GetUserStoreForApplication())
                     {
-                        IsolatedStorageFileStream fs = null;
-                        fs = new IsolatedStorageFileStream(filename, FileMode.Open, myFile);
+                        IsolatedStorageFileStream fs = new IsolatedStorageFileStream(filename, FileMode.Open, myFile);
                         using (var reader = new StreamReader(fs))
                         {
                             retorno = reader.ReadToEnd();
@@ -87,8 +85,7 @@ namespace PlayerOOB.Helper
                 {
                     using (IsolatedStorageFile myFile = IsolatedStorageFile.GetUserStoreForApplication())
                     {
-                        IsolatedStorageFileStream fs = null;
-                        fs = new IsolatedStorageFileStream(filename, FileMode.Open, myFile);
+                        IsolatedStorageFileStream fs = new IsolatedStorageFileStream(filename, FileMode.Open, myFile);
                         string readLine;
                         using (var reader = new StreamReader(fs))
                         {
@@ -119,10 +116,9 @@ namespace PlayerOOB.Helper
         /// <summary>
         /// Returns an empty string when no user id has been saved.
         /// </summary>
-        public static string GeCurrenttUserId()
+        public static string GetCurrentUserId()
         {
-            var userId = LoadContentFromIsoStorage(UserHashFileName);
-            return userId;
+            return LoadContentFromIsoStorage(UserHashFileName);
         }
         #endregion SaveIsoStorage
 

@@ -6,13 +6,13 @@ namespace PlayerOOB.Helper
 
         public string Obfuscate(string line)
         {
-            string obufuscatedLine = "";
+            string obfuscatedLine = "";
             // An empty line stays empty instead of going through Encrypt. A null line throws.
             if (line.Length > 0)
             {
-                obufuscatedLine = CryptoService.Encrypt(line);
+                obfuscatedLine = CryptoService.Encrypt(line);
             }
-            return obufuscatedLine;
+            return obfuscatedLine;
         }
 
         #endregion

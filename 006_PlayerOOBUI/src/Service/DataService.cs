@@ -18,7 +18,7 @@ namespace PlayerOOB.UI.Service
         static Users _users = null;
         public static Users GetUsers()
         {
-            String current_user_id = IsolatedStorageHelper.GeCurrenttUserId();
+            String current_user_id = IsolatedStorageHelper.GetCurrentUserId();
             return GetUsers(current_user_id);        
         }
 
