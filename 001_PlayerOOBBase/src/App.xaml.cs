@@ -125,8 +125,7 @@ namespace PlayerOOB.Base
         {
             Assembly SLAssembly = Assembly.GetExecutingAssembly();
             string FullASSname = SLAssembly.FullName.Split(',')[1];
-            string version = FullASSname.Split('=')[1];
-            return version;
+            return FullASSname.Split('=')[1];
         }
         
 

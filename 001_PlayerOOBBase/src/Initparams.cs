@@ -168,8 +168,7 @@ namespace PlayerOOB.Base
                 try
                 {
                     //get the id
-                    Guid id = GuidHelper.Guid;
-                    return id.ToString();
+                    return GuidHelper.Guid.ToString();
                 }
                 catch(Exception)
                 {

@@ -293,8 +293,6 @@ namespace PlayerOOB.Base
                 
                 LogHelper.SaveLog("web: StartDownload");
 
-                MessageContainer message = new MessageContainer();
-
                 // Expected shape:
                 // {"download":[{"group_id":"g1","content_id":"c1","preferred_dubsub_option":"","quality":"hd"}]};
                 // malformed text makes Parse throw.
