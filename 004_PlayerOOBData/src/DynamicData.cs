@@ -254,7 +254,7 @@ namespace PlayerOOB.Data
 
             if (!String.IsNullOrEmpty(authHeader))
             {
-                webRequest.Headers[(HttpRequestHeader.Authorization)] = authHeader;
+                webRequest.Headers[HttpRequestHeader.Authorization] = authHeader;
 
             }
             if (headerKeyValues != null)
@@ -266,10 +266,8 @@ namespace PlayerOOB.Data
             }
             if (postValues != null)
             {
-                string postContent = "";
-
                 // First KeyValue pair automatically received by API
-                postContent = "fromslplayerapp=1";
+                string postContent = "fromslplayerapp=1";
                 // Next KeyValue pair from the received parameter
                 foreach (var kvPair in postValues)
                 {
@@ -288,8 +286,7 @@ namespace PlayerOOB.Data
                             {
                                 if (postValues != null)
                                 {
-                                    byte[] postData;
-                                    postData = Encoding.UTF8.GetBytes(postContent);
+                                    byte[] postData = Encoding.UTF8.GetBytes(postContent);
                                     requestWriter.Write(postData, 0, postData.Length);
                                 }
                             }
