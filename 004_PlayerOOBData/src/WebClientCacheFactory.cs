@@ -46,8 +46,7 @@ namespace PlayerOOB.Data
 
         public WebClient getNewWebClient()
         {
-            WebClient oWebClient = new WebClient();
-            return oWebClient;
+            return new WebClient();
         }
 
         #region string calls

@@ -98,14 +98,12 @@ namespace PlayerOOB.Data
 
         public WebPost getWebPost()
         {
-            WebPost oWebPost = new WebPost();
-            return oWebPost;            
+            return new WebPost();
         }
 
         public WebPost getWebPost(Uri url)
         {
-            WebPost oWebPost = new WebPost(url);
-            return oWebPost;
+            return new WebPost(url);
         }
     }
 }
