@@ -147,9 +147,9 @@ namespace PlayerOOB.Data
 
             // Only the first "options" element found in document order supplies the language
             // options.
-            var descendantWriter = source.Descendants("options").GetEnumerator();
-            descendantWriter.MoveNext();
-            var cleanReader = descendantWriter.Current.CreateReader();
+            var optionsEnumerator = source.Descendants("options").GetEnumerator();
+            optionsEnumerator.MoveNext();
+            var cleanReader = optionsEnumerator.Current.CreateReader();
 
 
             this.LangOptions = (List<ExtendedDataMediaLanguageOption>)OptionsSerializer.Deserialize(cleanReader);
