@@ -738,11 +738,11 @@ namespace PlayerOOB.Data
                 dynamicData.DataLoadedOk -= new RoutedEventHandler(dynamicData_PlayerEstGetMedia_Ok);
                 dynamicData.DataLoadedError -= new RoutedEventHandler(dynamicData_PlayerEstGetMedia_Error);
 
-                DynamicDataRequest ddr1 = (DynamicDataRequest)sender;
-                PlayerMediaLicenser playerMediaLicenser = ddr1.ExtraData as PlayerMediaLicenser;
+                DynamicDataRequest ddr = (DynamicDataRequest)sender;
+                PlayerMediaLicenser playerMediaLicenser = ddr.ExtraData as PlayerMediaLicenser;
 
                 // A plain player/getmedia request holds its provider type in Data, not a download response.
-                DownloadMediaResponse downloadMediaResponse = ddr1.Data as DownloadMediaResponse;
+                DownloadMediaResponse downloadMediaResponse = ddr.Data as DownloadMediaResponse;
 
                 PlayerMedia playerMedia = new PlayerMedia(getProviderTypeDataRequest(sender), dynamicData.Document.Root);
 
@@ -787,9 +787,9 @@ namespace PlayerOOB.Data
                     dicExtraData.TryGetValue("stream_format", out stream_format);
                     dicExtraData.TryGetValue("user_token", out user_token);
                     dicExtraData.TryGetValue("region", out region);
-                    PlayerMedia playerMedia1 = new PlayerMedia(getProviderTypeDataRequest(sender), dynamicData.Document.Root);
-                    playerMedia1.DownloadResponse = downloadMediaResponse;
-                    PlayerEST_DownloadGetLicense_WithData(ProviderType.MicroFwk, identifier, user_id, user_hash, hks, group_id, content_id, preferred_dubsub_option, quality, "", stream_format, user_token, region, playerMedia1);
+                    PlayerMedia playerMedia = new PlayerMedia(getProviderTypeDataRequest(sender), dynamicData.Document.Root);
+                    playerMedia.DownloadResponse = downloadMediaResponse;
+                    PlayerEST_DownloadGetLicense_WithData(ProviderType.MicroFwk, identifier, user_id, user_hash, hks, group_id, content_id, preferred_dubsub_option, quality, "", stream_format, user_token, region, playerMedia);
                 }
                 else
                 {
