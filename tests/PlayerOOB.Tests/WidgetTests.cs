@@ -12,7 +12,7 @@ using Xunit;
 namespace PlayerOOB.Tests
 {
     /// <summary>
-    /// J10–J12: the widget in the store's page and its messages to the desktop app. Both are
+    /// The widget in the store's page and its messages to the desktop app. Both are
     /// Silverlight applications with process-wide state (Application.Current, the HTML bridge), so
     /// when both run, the widget runs in a child sllauncher process as the browser would.
     /// </summary>
