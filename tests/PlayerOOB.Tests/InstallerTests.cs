@@ -6,7 +6,7 @@ using Xunit;
 namespace PlayerOOB.Tests
 {
     /// <summary>
-    /// J13: the custom action, run under Mono by the installer's example, installs and uninstalls
+    /// The custom action, run under Mono by the installer's example, installs and uninstalls
     /// through the sllauncher stand-in.
     /// </summary>
     public class InstallerTests
