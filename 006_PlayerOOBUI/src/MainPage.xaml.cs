@@ -779,7 +779,7 @@ namespace PlayerOOB.UI
             // interval is 900 seconds, which is 15 minutes between background queue syncs.
             if (_timer != null) _timer.Stop();
             _timer = new DispatcherTimer();
-            _timer.Interval = new TimeSpan(0, 0, 900);
+            _timer.Interval = new TimeSpan(0, 0, Config.CurrentConfig.SecondTimer);
             _timer.Tick += new EventHandler(_timer_Tick);
         }
 
@@ -1848,7 +1848,7 @@ namespace PlayerOOB.UI
                     //check the number of downloading videos
 
                     //si hay mas de 2 video downloading pausar para que no bloquee siguiente video ( prestaciones solo permite 2 hilos con videos )
-                    if (_users.Videos.ToList().Where(c => c.VideoStatus == Video.Status.Downloading).Count() > 2)
+                    if (_users.Videos.ToList().Where(c => c.VideoStatus == Video.Status.Downloading).Count() > Config.CurrentConfig.VideoDownloadingCountLimit)
                     {
                         localVideo.VideoStatus = Video.Status.DownloadPaused;
                     }
@@ -2178,7 +2178,7 @@ namespace PlayerOOB.UI
                 }
                 catch
                 {
-                    res = 5;
+                    res = Config.CurrentConfig.DownloadRaiseLimitBriefcaseDefault;
                 }
                 dicDownloadRaiseLimit = new Dictionary<string, int>();
                 dicDownloadRaiseLimit.Add("briefcase", res);
