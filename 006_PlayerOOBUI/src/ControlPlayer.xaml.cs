@@ -220,7 +220,7 @@ namespace PlayerOOB.UI
             ctrlBar.Player = this;
             ctrlBar.VideosClick += ctrlBar_VideosClick;
 
-            ctrlMessageBox.ShowTime = 10;
+            ctrlMessageBox.ShowTime = Config.CurrentConfig.ShowTimeMessage;
 
             this.Loaded += ControlPlayer_Loaded;
 
