@@ -376,7 +376,7 @@ namespace PlayerOOB.UI
                 }
                 catch
                 {
-                    limit = 5;
+                    limit = Config.CurrentConfig.DownloadRaiseLimitBriefcaseDefault;
                 }
                 Title_DownloadRaiseLimit = translateService.Translate("brief_dwnlds_center_limit_error_title");
                 // The limit is substituted into the "{{ncontents}}" placeholder once, when
