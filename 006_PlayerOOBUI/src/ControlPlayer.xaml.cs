@@ -101,8 +101,8 @@ namespace PlayerOOB.UI
 
         private static void blnVisibilityListBoxManagerPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ControlPlayer controlBar = d as ControlPlayer;
-            controlBar.blnVisibilityListBoxManagerPropertyChanged((bool)e.NewValue);
+            ControlPlayer controlPlayer = d as ControlPlayer;
+            controlPlayer.blnVisibilityListBoxManagerPropertyChanged((bool)e.NewValue);
         }
 
         /// <summary>
