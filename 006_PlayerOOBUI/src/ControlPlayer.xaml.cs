@@ -679,7 +679,7 @@ namespace PlayerOOB.UI
 
             try
             {
-                DependencyObject doRoot = LayoutRoot as DependencyObject;
+                DependencyObject doRoot = LayoutRoot;
                 // The state groups are declared on LayoutRoot and not on the UserControl itself,
                 // so they are looked up there.
                 if (doRoot != null && VisualStateManager.GetVisualStateGroups(doRoot as FrameworkElement) != null)
