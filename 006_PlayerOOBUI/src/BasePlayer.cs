@@ -15,7 +15,7 @@ namespace PlayerOOB.UI
         {
             try
             {
-                ScriptObject objWin = (ScriptObject)HtmlPage.Window;
+                ScriptObject objWin = HtmlPage.Window;
                 return objWin.Invoke(StaticTranslatorHelper, key).ToString();
             }
             catch
