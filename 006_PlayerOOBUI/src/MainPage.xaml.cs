@@ -1423,8 +1423,7 @@ namespace PlayerOOB.UI
 
         public void showErrorPage(string error)
         {
-            Video video = null;
-            ctrlMessage.showMessage(MessageType.Generic, video, null, error);
+            ctrlMessage.showMessage(MessageType.Generic, null, null, error);
         }
 
         public void showErrorPage(ParametersUI parametersUI)
@@ -1972,7 +1971,7 @@ namespace PlayerOOB.UI
                     {
                         // A fully downloaded video that is still in the server queue gets a repeat
                         // removal request. Partial downloads are left alone.
-                        if (video.PercentDownloaded == Convert.ToDouble(100))
+                        if (video.PercentDownloaded == 100)
                         {
                             try
                             {
@@ -2120,7 +2119,7 @@ namespace PlayerOOB.UI
                 {
                 }
 
-                cmbVideos.ItemsSource = (ObservableCollection<Video>)_users.Videos;
+                cmbVideos.ItemsSource = _users.Videos;
                 ctrlPlayer.VideosCount = _users.Videos.Count;
                 ctrlHeaderListBox.refreshVideosCount(_users.Videos.Count);
                 LogHelper.SaveLog("MainPage:showVideos: " + _users.Videos.Count);
