@@ -84,26 +84,26 @@ namespace PlayerOOB.UI.Entity
                     this._Videos = new ObservableCollection<Video>();
                 }
                 Video video = this._Videos.FirstOrDefault<Video>();
-                bool flag = (video != null) && (this._CurrentUser != null) && (video.User_Id == this.CurrentUserID);
+                bool cachedForCurrentUser = (video != null) && (this._CurrentUser != null) && (video.User_Id == this.CurrentUserID);
                 // The cache is cleared when it holds another person's videos, or this person's but
                 // with a different count; a same-count change in content is not detected.
-                if (((this._Videos.Count > 0) && !flag) || (flag && (this._Videos.Count != this._CurrentUser.Videos.Count)))
+                if (((this._Videos.Count > 0) && !cachedForCurrentUser) || (cachedForCurrentUser && (this._Videos.Count != this._CurrentUser.Videos.Count)))
                 {
                     this._Videos.Clear();
                 }
                 // A matching first entry and equal count count as up to date, so the cached
                 // collection is returned unchanged.
-                if (flag && (this._Videos.Count == this._CurrentUser.Videos.Count))
+                if (cachedForCurrentUser && (this._Videos.Count == this._CurrentUser.Videos.Count))
                 {
                     return this._Videos;
                 }
                 if ((this._CurrentUser != null) && (this._CurrentUser.Videos.Count > 0))
                 {
-                    foreach (Video video2 in this._CurrentUser.Videos)
+                    foreach (Video userVideo in this._CurrentUser.Videos)
                     {
-                        if (!this._Videos.Contains(video2))
+                        if (!this._Videos.Contains(userVideo))
                         {
-                            this._Videos.Add(video2);
+                            this._Videos.Add(userVideo);
                         }
                     }
                 }
@@ -246,9 +246,9 @@ namespace PlayerOOB.UI.Entity
             {
                 // Queued folders are deleted before the missing-folder scan below, which only
                 // looks at the selected person's videos.
-                foreach (string str in this.filesToClean)
+                foreach (string folder in this.filesToClean)
                 {
-                    this.DeleteStorage(str);
+                    this.DeleteStorage(folder);
                 }
                 this.filesToClean.Clear();
             }
@@ -264,9 +264,9 @@ namespace PlayerOOB.UI.Entity
                         list.Add(video);
                     }
                 }
-                foreach (Video video2 in list)
+                foreach (Video missingVideo in list)
                 {
-                    this.RemoveVideo(video2);
+                    this.RemoveVideo(missingVideo);
                 }
             }
         }
@@ -281,11 +281,11 @@ namespace PlayerOOB.UI.Entity
                     // Any with a delegate that always returns false visits every entry, used here
                     // as a for-each.
                     Directory.EnumerateFiles(RootPath).Any<string>(delegate(string fnm) {
-                        string str = Path.Combine(RootPath, fnm);
-                        if (File.Exists(str))
+                        string file = Path.Combine(RootPath, fnm);
+                        if (File.Exists(file))
                         {
-                            LogHelper.SaveLog("Users: DeleteStorage AllFiles File" + str);
-                            File.Delete(str);
+                            LogHelper.SaveLog("Users: DeleteStorage AllFiles File" + file);
+                            File.Delete(file);
                         }
                         return false;
                     });
